@@ -1,0 +1,7 @@
+/// <summary>
+/// Plain holder for a string array; Items is null until assigned.
+/// </summary>
+public class CHelpItems
+{
+	public string[] Items;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ELensFlareStart
+{
+	NONE,
+	LEFT,
+	RIGHT,
+	TOP,
+	BOTTOM
+}

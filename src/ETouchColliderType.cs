@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ETouchColliderType
+{
+	AABB,
+	OBB,
+	CIRCLE
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum ETutorialType
+{
+	Swipe,
+	Score,
+	HelpItems,
+	Cactus,
+	PowerRepair,
+	PowerTime,
+	PowerHint
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Touch data that can be built from a Unity Touch or from explicit values, such as a mouse
+/// pointer.
+/// </summary>
+public struct tk2dUITouch {
+	public tk2dUITouch(TouchPhase _phase, int _fingerId, Vector2 _position, Vector2 _deltaPosition, float _deltaTime) {
+		this.phase = _phase;
+		this.fingerId = _fingerId;
+		this.position = _position;
+		this.deltaPosition = _deltaPosition;
+		this.deltaTime = _deltaTime;
+	}
+
+	public tk2dUITouch(Touch touch) {
+		this.phase = touch.phase;
+		this.fingerId = touch.fingerId;
+		this.position = touch.position;
+		this.deltaPosition = touch.deltaPosition;
+		this.deltaTime = touch.deltaTime;
+	}
+
+	public TouchPhase phase { get; private set; }
+	public int fingerId { get; private set; }
+	public Vector2 position { get; private set; }
+	public Vector2 deltaPosition { get; private set; }
+	public float deltaTime { get; private set; }
+	
+	// Constant finger ids used for mouse 'touches'
+	public const int MOUSE_POINTER_FINGER_ID = 9999;
+	
+	public override string ToString() {
+		return phase.ToString() + "," + fingerId + "," + position + "," + deltaPosition + "," + deltaTime; 
+	}
+}

@@ -163,7 +163,7 @@ public class CAchievements : MonoBehaviour
 		}
 		switch(mode)
 		{
-		case EGameMode.SLOW:
+		case EGameMode.CLASSIC:
 			// Pack names are compared as exact strings, so a renamed pack silently stops awarding
 			// its achievement.
 			if(levelPack == "2 tubes" && level == 5)
@@ -268,7 +268,7 @@ public class CAchievements : MonoBehaviour
 			ReportAchievement(EAchievement.Waste);
 		}
 		
-		if(mode == EGameMode.SLOW && fightForLife)
+		if(mode == EGameMode.CLASSIC && fightForLife)
 		{
 			ReportAchievement(EAchievement.EscapeFromTheDeath);
 		}
@@ -302,7 +302,7 @@ public class CAchievements : MonoBehaviour
 	/// </summary>
 	public void CactusDestroyed(EGameMode mode)
 	{
-		if(mode == EGameMode.SLOW)
+		if(mode == EGameMode.CLASSIC)
 		{
 			++m_CactusDestroyerCounter;
 			if(m_CactusDestroyerCounter <= 100)
@@ -335,7 +335,7 @@ public class CAchievements : MonoBehaviour
 	/// </summary>
 	public void ObstacleStarted(EGameMode mode, EObstacleTypes obstacleType)
 	{
-		if(mode == EGameMode.SLOW)
+		if(mode == EGameMode.CLASSIC)
 		{
 			switch(obstacleType)
 			{
@@ -369,7 +369,7 @@ public class CAchievements : MonoBehaviour
 	/// </summary>
 	public void ObstacleFinished(EGameMode mode, EObstacleTypes obstacleType)
 	{
-		if(mode == EGameMode.SLOW)
+		if(mode == EGameMode.CLASSIC)
 		{
 			switch(obstacleType)
 			{

@@ -2,15 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum EScreenType
-{
-	ST_GAME,
-	ST_STORE,
-	ST_SETTINGS,
-	ST_STATS,
-	ST_CARGO
-}
-
 /// <summary>
 /// Camera for the gameplay and menu scenes. Ortho size is rebuilt every frame from the base size
 /// plus several offsets, and when zoomed out the camera is dragged or moved between five screens

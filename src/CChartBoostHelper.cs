@@ -20,7 +20,7 @@ public class CChartBoostHelper : MonoBehaviour
     {
         if (!m_Cached)
         {
-            CPlatform.CacheChartBoostInterstitial();
+            CPlatform.CacheChartBoostInterstitial("Default");
         }
         else
         {
@@ -37,7 +37,7 @@ public class CChartBoostHelper : MonoBehaviour
         {
             // A cached ad is used once.
             m_Cached = false;
-            CPlatform.ShowChartBoostInterstitial();
+            CPlatform.ShowChartBoostInterstitial("Default");
         }
 	}
 
@@ -50,7 +50,7 @@ public class CChartBoostHelper : MonoBehaviour
     {
         if (m_ShowInterstitial)
         {
-            CPlatform.ShowChartBoostInterstitial();
+            CPlatform.ShowChartBoostInterstitial("Default");
         }
         else
         {

@@ -4050,7 +4050,7 @@ public class CGameLogic : MonoBehaviour, IInput
 
 		if (levelDone)
 		{
-			m_BubbleText.ShowBubble((m_ActLevelPack == "web 6 tubes" && m_ActLevel == 1) ? EBubbleType.LEVEL_COMPLETE_BUT_MORE : EBubbleType.LEVEL_COMPLETE);
+			m_BubbleText.ShowBubble((m_ActLevelPack == "web 6 tubes" && m_ActLevel == 1) ? EBubbleType.WEB_GAME_END : EBubbleType.ROUND_END);
 		}
 		else
 		{

@@ -3,6 +3,14 @@ using UnityEngine;
 public static class CInterpolations
 {
 	/// <summary>
+	/// Named dynamics codes of InterpolateFactor: 3 is quadratic at both ends.
+	/// </summary>
+	public enum EASE_TYPE
+	{
+		IN_OUT_SIN = 3
+	}
+
+	/// <summary>
 	/// Default linear function.
 	/// </summary>
 	/// <returns>
@@ -14,7 +22,7 @@ public static class CInterpolations
 	/// <param name='totaltime'>
 	/// The total time of the transition.
 	/// </param>
-	public static float InterpolateFactor(float acttime, float totaltime, int dynamics)
+	public static float InterpolateFactor(float acttime, float totaltime, int dynamics = 0)
 	{
 		// Both bounds are checked before any division, so a totaltime of zero or less never
 		// divides. It gives 1 for acttime of zero or more and 0 for negative acttime.

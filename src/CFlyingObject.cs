@@ -913,7 +913,7 @@ public class CFlyingObject
 			m_Scale.Set(scale, scale, scale);
 			
 			m_Transform.localScale = m_Scale;
-			m_Transform.Translate(m_MovingVelocity * Time.deltaTime);
+			m_Transform.Translate(m_MovingVelocity * Time.deltaTime, Space.World);
 			
 			m_Position = m_Transform.position;
 			
@@ -935,7 +935,7 @@ public class CFlyingObject
 		// Falls until 384 units from the origin, then switches to heading for the screen.
 		if(dt < (192f * 192f) * 4f)
 		{
-			m_Transform.Translate(m_MovingVelocity * Time.deltaTime);
+			m_Transform.Translate(m_MovingVelocity * Time.deltaTime, Space.World);
 			
 			m_Position = m_Transform.position;
 		}
@@ -966,7 +966,7 @@ public class CFlyingObject
 		// screen.
 		if(dt > (192f * 192f) * 4f)
 		{
-			m_Transform.Translate(m_MovingVelocity * Time.deltaTime);
+			m_Transform.Translate(m_MovingVelocity * Time.deltaTime, Space.World);
 			
 			m_Position = m_Transform.position;
 		}

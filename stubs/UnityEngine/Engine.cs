@@ -42,6 +42,7 @@ namespace UnityStub
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
 		static readonly HashSet<GameObject> s_DontDestroy = new HashSet<GameObject>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Type, int> s_ExecutionOrder = new Dictionary<Type, int>();
 		static bool s_Loading;
 		static string s_PendingLevel;
 		static float s_FixedAccumulator;
@@ -52,6 +53,28 @@ namespace UnityStub
 		public static IEnumerable<GameObject> Objects { get { return s_Objects.ToArray(); } }
 
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
+
+		/// <summary>
+		/// The project's script execution order: behaviours of a type with a higher number get
+		/// Awake, Start and the per-frame messages after those with a lower one (default 0).
+		/// </summary>
+		public static void SetExecutionOrder(Type type, int order) { s_ExecutionOrder[type] = order; }
+
+		static int Order(MonoBehaviour b)
+		{
+			int order;
+			return s_ExecutionOrder.TryGetValue(b.GetType(), out order) ? order : 0;
+		}
+
+		static void AddBehaviour(MonoBehaviour b)
+		{
+			int i = s_Behaviours.Count;
+			while (i > 0 && Order(s_Behaviours[i - 1]) > Order(b))
+			{
+				i--;
+			}
+			s_Behaviours.Insert(i, b);
+		}
 
 		public static void SetScreen(int width, int height)
 		{
@@ -114,9 +137,13 @@ namespace UnityStub
 			{
 				s_Loading = false;
 			}
-			foreach (GameObject go in s_Objects.GetRange(first, s_Objects.Count - first).ToArray())
+			HashSet<GameObject> loaded = new HashSet<GameObject>(s_Objects.GetRange(first, s_Objects.Count - first));
+			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 			{
-				Activate(go);
+				if (loaded.Contains(b.gameObject) && !b.m_Destroyed && b.gameObject.activeInHierarchy)
+				{
+					AwakeAndEnable(b);
+				}
 			}
 		}
 
@@ -157,7 +184,7 @@ namespace UnityStub
 			}
 			if (!c.gameObject.m_IsAsset)
 			{
-				s_Behaviours.Add(b);
+				AddBehaviour(b);
 			}
 			if (!s_Loading && c.gameObject.activeInHierarchy && s_Objects.Contains(c.gameObject))
 			{
@@ -455,7 +482,7 @@ namespace UnityStub
 				{
 					b.m_Awoken = false;
 					b.m_Started = false;
-					s_Behaviours.Add(b);
+					AddBehaviour(b);
 				}
 				go.m_Components.Add(copy);
 				map[c] = copy;

@@ -129,8 +129,9 @@ public static class Device
 	}
 
 	/// <summary>
-	/// The active camera, then every visible text mesh, picture, touchable button and emitting
-	/// effect in its view, by object name, and the GUI drawn in the last frame.
+	/// The active camera, then every visible text mesh, picture, other shape, touchable button and
+	/// emitting effect in its view, by object name, and the GUI drawn in the last frame; a blank
+	/// line ends it.
 	/// </summary>
 	public static string Show()
 	{
@@ -143,6 +144,7 @@ public static class Device
 		Vector3 cp = camera.transform.position;
 		sb.AppendFormat(CultureInfo.InvariantCulture, "camera: {0} at ({1:F0}, {2:F0})\n", camera.name, cp.x, cp.y);
 		List<string> buttons = new List<string>();
+		List<string> shown = new List<string>();
 		foreach (GameObject go in Engine.Objects)
 		{
 			if (!Shown(go) || !InView(camera, go.transform.position))
@@ -158,7 +160,13 @@ public static class Device
 			if (renderer != null && renderer.sharedMaterial != null && renderer.sharedMaterial.mainTexture != null &&
 				!string.IsNullOrEmpty(renderer.sharedMaterial.mainTexture.name))
 			{
-				sb.AppendFormat("picture {0}: {1}\n", go.name, renderer.sharedMaterial.mainTexture.name);
+				Vector3 at = camera.WorldToScreenPoint(go.transform.position);
+				if (renderer.sharedMaterial.color.a > 0.05f)
+				sb.AppendFormat(CultureInfo.InvariantCulture, "picture {0}: {1} at {2:F0},{3:F0}\n", go.name, renderer.sharedMaterial.mainTexture.name, at.x, at.y);
+			}
+			else if (renderer != null && text == null && (renderer.sharedMaterial == null || renderer.sharedMaterial.color.a > 0.05f))
+			{
+				shown.Add(go.name);
 			}
 			CTouchCollider touch = go.GetComponent<CTouchCollider>();
 			BoxCollider box = go.GetComponent<BoxCollider>();
@@ -172,6 +180,10 @@ public static class Device
 				sb.AppendFormat("effect {0}\n", go.name);
 			}
 		}
+		if (shown.Count > 0)
+		{
+			sb.AppendFormat("shown: {0}\n", string.Join(", ", shown.ToArray()));
+		}
 		if (buttons.Count > 0)
 		{
 			sb.AppendFormat("buttons: {0}\n", string.Join(", ", buttons.ToArray()));
@@ -180,7 +192,7 @@ public static class Device
 		{
 			sb.AppendFormat("gui {0}\n", line);
 		}
-		return sb.ToString();
+		return sb.Append('\n').ToString();
 	}
 
 	static float Seconds(string[] args, int index, float fallback)

@@ -63,7 +63,7 @@ public static class GameScene
 		CPowerups powerups = Add<CPowerups>(mainCamera);
 		CUnlockScreen unlock = Add<CUnlockScreen>(mainCamera);
 		CTutorialSystem tutorials = Add<CTutorialSystem>(mainCamera);
-		Add<CHelpSystem>(mainCamera);
+		logic.m_HelpSystem = Add<CHelpSystem>(mainCamera);
 		cameraControl.m_GameplayCamera = true;
 		logic.m_Input = input;
 		logic.m_OnlineConfiguration = online;
@@ -117,16 +117,30 @@ public static class GameScene
 
 	static CShaker Shaker(string name, CCamera camera)
 	{
-		CShaker shaker = Add<CShaker>(new GameObject(name));
+		return ShakerOn(new GameObject(name), camera);
+	}
+
+	/// <summary>
+	/// A shaker that fades in and out; its amplitudes stay zero, so it moves nothing.
+	/// </summary>
+	static CShaker ShakerOn(GameObject go, CCamera camera)
+	{
+		CShaker shaker = Add<CShaker>(go);
 		shaker.m_Camera = camera;
 		shaker.AffectedObjects = new GameObject[0];
+		shaker.FadeIn = 0.1f;
+		shaker.FadeOut = 0.3f;
+		shaker.RandomTimeStretch = new Vector2(1f, 1f);
 		return shaker;
 	}
 
+	/// <summary>
+	/// An effect to instantiate: particles that play out and leave nothing on screen.
+	/// </summary>
 	static GameObject Prefab(string name)
 	{
 		GameObject go = Obj(name, s_Prefabs.transform);
-		go.AddComponent<MeshRenderer>();
+		go.AddComponent<ParticleSystem>();
 		return go;
 	}
 
@@ -203,14 +217,16 @@ public static class GameScene
 		tutorials.m_Powerups = powerups;
 		tutorials.m_SwipeText = Text("tutorial_swipe", tut.transform, 0f, -300f, 0f, 80f);
 		tutorials.m_TutorialSwipeObjects = new GameObject[] { Inactive(tutorials.m_SwipeText.gameObject) };
-		tutorials.m_SwipeFingerPivot = Obj("swipe_pivot", tut.transform).transform;
+		tutorials.m_SwipeFingerPivot = Obj("swipe_pivot", tutorials.m_SwipeText.transform).transform;
 		Obj("SwipeFinger", tutorials.m_SwipeFingerPivot).AddComponent<MeshRenderer>();
+		tutorials.m_TutorialScoreObjects = new GameObject[] { Inactive(Sprite("tutorial_score", tut.transform, 300f, -200f, 0f, "tutorial_score").gameObject) };
 		tutorials.m_HelpText = Text("tutorial_help", tut.transform, 0f, 300f, 0f, 80f);
 		tutorials.m_TutorialHelpTexts = new GameObject[] { Inactive(tutorials.m_HelpText.gameObject), Inactive(Sprite("tutorial_help_arrow", tut.transform, 0f, 200f, 0f, "arrow").gameObject) };
 		tutorials.m_CactusText = Text("tutorial_cactus", tut.transform, 0f, 500f, 0f, 80f);
 		tutorials.m_TutorialCactusTexts = new GameObject[] { Inactive(tutorials.m_CactusText.gameObject) };
-		tutorials.m_TutorialCactusTouch1 = new GameObject[] { RendererObj("cactus_touch1a", tut), RendererObj("cactus_touch1b", tut) };
-		tutorials.m_TutorialCactusTouch2 = new GameObject[] { RendererObj("cactus_touch2a", tut), RendererObj("cactus_touch2b", tut) };
+		GameObject cactusText = tutorials.m_CactusText.gameObject;
+		tutorials.m_TutorialCactusTouch1 = new GameObject[] { RendererObj("cactus_touch1a", cactusText), RendererObj("cactus_touch1b", cactusText) };
+		tutorials.m_TutorialCactusTouch2 = new GameObject[] { RendererObj("cactus_touch2a", cactusText), RendererObj("cactus_touch2b", cactusText) };
 		tutorials.m_TutorialCactusFingers = new GameObject[] { Inactive(RendererObj("cactus_fingers", tut)) };
 		tutorials.m_TutorialHealthTexts = TutorialTexts(tut, "tutorial_repair", out tutorials.m_RepairText1, out tutorials.m_RepairText2, out tutorials.m_RepairText3, out tutorials.m_RepairText4);
 		tutorials.m_TutorialHintTexts = TutorialTexts(tut, "tutorial_hint", out tutorials.m_HintText1, out tutorials.m_HintText2, out tutorials.m_HintText3, out tutorials.m_HintText4);
@@ -289,8 +305,8 @@ public static class GameScene
 		for (int i = 0; i < 3; i++)
 		{
 			crash[i] = Inactive(Obj("crash" + (i + 1), crashes.transform, 0f, 0f, 97f));
-			RendererObj("left", crash[i]);
-			RendererObj("right", crash[i]);
+			RendererObj("crash" + (i + 1) + "_left", crash[i]);
+			RendererObj("crash" + (i + 1) + "_right", crash[i]);
 		}
 		logic.m_CrashObjects1 = crash[0];
 		logic.m_CrashObjects2 = crash[1];
@@ -316,7 +332,7 @@ public static class GameScene
 		logic.m_SandStorm = Inactive(Obj("sandstorm", null, 0f, 0f, 60f)).AddComponent<ParticleSystem>();
 		logic.m_SandStorm.gameObject.AddComponent<MeshRenderer>();
 		logic.m_SandStorm.gameObject.AddComponent<CSandstorm>();
-		GameObject cactusEffect = Obj("cactus_effect", null, 0f, 0f, 50f);
+		GameObject cactusEffect = Inactive(Obj("cactus_effect", null, 0f, 0f, 50f));
 		cactusEffect.AddComponent<MeshRenderer>();
 		logic.m_CactusEffect = cactusEffect.AddComponent<ParticleSystem>();
 		GameObject rain = Obj("rain", null, 0f, 0f, 40f);
@@ -523,13 +539,13 @@ public static class GameScene
 		saveMe.m_CountdownText = HiddenText("save_me_countdown", saveMe.transform, 0f, 150f, 0f, 200f);
 		saveMe.m_SkipText = HiddenText("save_me_skip", saveMe.transform, 0f, -550f, 0f, 100f);
 		saveMe.m_BuyCoinsText = HiddenText("save_me_buy_coins", saveMe.transform, 0f, 300f, 0f, 120f);
-		saveMe.m_TextBg = Sprite("save_me_bg", saveMe.transform, 0f, 400f, 1f, "text_bg");
 		// The buttons are shown and hidden with the layers.
 		GameObject buttons = Inactive(Obj("save_me_buttons", saveMe.transform));
+		saveMe.m_TextBg = Sprite("save_me_bg", buttons.transform, 0f, 400f, 1f, "text_bg");
 		saveMe.m_BottleButton = SpriteButton("SaveMeBottle", buttons.transform, 0f, -200f, 350f, 300f, touch, "lahev_healt", new tk2dTextMesh[0]);
 		saveMe.m_SkipButton = SpriteButton("SaveMeSkip", buttons.transform, 0f, -550f, 400f, 150f, touch, "button_skip", new tk2dTextMesh[] { saveMe.m_SkipText });
 		CLayerAlternator layers = Add<CLayerAlternator>(Obj("save_me_layers", saveMe.transform));
-		layers.m_MainLayer = Layer(Obj("save_layer", layers.transform), new tk2dTextMesh[] { saveMe.m_SaveText, saveMe.m_MeText, saveMe.m_CountdownText, saveMe.m_SkipText }, null, null);
+		layers.m_MainLayer = Layer(Obj("save_layer", layers.transform), new tk2dTextMesh[] { saveMe.m_SaveText, saveMe.m_MeText, saveMe.m_CountdownText, saveMe.m_SkipText }, new tk2dSprite[] { saveMe.m_BottleSprite }, null);
 		layers.m_MainLayer.m_DisableObject = buttons;
 		layers.m_SecondLayer = Layer(Obj("buy_layer", layers.transform), new tk2dTextMesh[] { saveMe.m_BuyCoinsText }, null, null);
 		layers.m_SwitchTime = 0.2f;
@@ -605,11 +621,11 @@ public static class GameScene
 		unlock.m_TouchManager = Add<CTouchManager>(root);
 		unlock.m_TouchManager.m_Colliders = new List<CTouchCollider>();
 		unlock.m_Zap = Inactive(SpriteAnim(Obj("unlock_zap", root.transform), "zap01", "zap02").gameObject);
-		unlock.m_BubbleLeft = RendererObj("unlock_bubble_left", root);
-		unlock.m_BubbleRight = RendererObj("unlock_bubble_right", root);
-		unlock.m_Background = RendererObj("unlock_background", root);
 		unlock.m_Fence = Inactive(RendererObj("unlock_fence", root));
 		Transform fence = unlock.m_Fence.transform;
+		unlock.m_BubbleLeft = RendererObj("unlock_bubble_left", unlock.m_Fence);
+		unlock.m_BubbleRight = RendererObj("unlock_bubble_right", unlock.m_Fence);
+		unlock.m_Background = RendererObj("unlock_background", unlock.m_Fence);
 		CTouchManager areas = unlock.m_TouchManager;
 		unlock.m_LeftArea = Button("unlock_left", fence, 750f, 0f, 0f, 400f, 1200f, areas);
 		unlock.m_RightArea = Button("unlock_right", fence, -750f, 0f, 0f, 400f, 1200f, areas);
@@ -708,6 +724,7 @@ public static class GameScene
 		{
 			float x = 500f - i * 500f;
 			bottleGOs[i] = Button("store_bottles_" + colors[i], bottles.transform, x, 300f, 0f, 400f, 300f, touch);
+			bottleGOs[i].AddComponent<MeshRenderer>();
 			Obj("store_bottles_" + colors[i] + "_bubbles", bottles.transform).AddComponent<ParticleEmitter>();
 			counts[i] = Text("store_count_" + colors[i], bottles.transform, x, 120f, 0f, 80f, "0").gameObject;
 			prices[i] = Text("store_price_" + colors[i], bottles.transform, x, 480f, 0f, 80f).gameObject;
@@ -730,6 +747,7 @@ public static class GameScene
 		{
 			float x = 750f - i * 500f;
 			packs[i] = Button("store_button" + (i + 1), machine.transform, x, -200f, 0f, 400f, 200f, touch, null, false);
+			packs[i].AddComponent<MeshRenderer>();
 			RendererObj("light", packs[i]);
 			RendererObj("over", packs[i]).renderer.enabled = false;
 			coinPrices[i] = Text("store_pack_coins" + (i + 1), machine.transform, x, -60f, 0f, 70f).gameObject;
@@ -761,6 +779,7 @@ public static class GameScene
 		store.m_PipeSmoke = Obj("pipe_smoke", front).AddComponent<ParticleSystem>();
 
 		GameObject freeCoins = Button("store_button_free_coins", front, 0f, -580f, 0f, 400f, 150f, touch, null, false);
+		freeCoins.AddComponent<MeshRenderer>();
 		store.m_FreeCoinsCollider = freeCoins.GetComponent<CTouchCollider>();
 		store.m_FreeCoinsButtonText = Text("store_free_coins_text", freeCoins.transform, 0f, 0f, -1f, 80f);
 		store.m_FreeCoinsLayer = Layer(Obj("free_coins_layer", freeCoins.transform), new tk2dTextMesh[] { store.m_FreeCoinsButtonText }, null, new Renderer[] { freeCoins.renderer });
@@ -829,14 +848,15 @@ public static class GameScene
 		settings.m_Music = music;
 
 		GameObject panel = Obj("panel", front, 0f, 0f, 0f);
-		Add<CShaker>(panel).m_Camera = camera;
-		panel.GetComponent<CShaker>().AffectedObjects = new GameObject[0];
+		ShakerOn(panel, camera);
 		camera.m_SettingsPanel = panel.transform;
 		settings.m_MusicCaption = Text("music_caption", panel.transform, 0f, 650f, 0f, 80f);
 		settings.m_MusicButtonGO = Button("music", panel.transform, 0f, 550f, 0f, 300f, 100f, touch);
+		settings.m_MusicButtonGO.AddComponent<MeshRenderer>();
 		settings.m_MusicButtonOverGO = RendererObj("music_light", settings.m_MusicButtonGO);
 		settings.m_VibrationsCaption = Text("vibrations_caption", panel.transform, 0f, 450f, 0f, 80f);
 		settings.m_VibrationsButtonGO = Button("vibrations", panel.transform, 0f, 350f, 0f, 300f, 100f, touch);
+		settings.m_VibrationsButtonGO.AddComponent<MeshRenderer>();
 		settings.m_VibrationsButtonOverGO = RendererObj("vibrations_light", settings.m_VibrationsButtonGO);
 		settings.m_VibrationsCollider = settings.m_VibrationsButtonGO;
 		settings.m_FbButtonOverGO = RendererObj("fb_over", Button("fb", panel.transform, 200f, 200f, 0f, 180f, 120f, touch));
@@ -1013,6 +1033,7 @@ public static class GameScene
 		main.m_InfoLink = Inactive(Button("InfoLink", world.transform, 0f, -620f, -5f, 300f, 80f, touch));
 
 		GameObject freeCoins = Inactive(Button("FreeCoinsButton", world.transform, -400f, -560f, -5f, 300f, 150f, touch));
+		freeCoins.AddComponent<MeshRenderer>();
 		CButton freeCoinsButton = freeCoins.AddComponent<CButton>();
 		freeCoinsButton.m_Renderer = freeCoins.renderer;
 		freeCoinsButton.m_Collider = freeCoins.GetComponent<CTouchCollider>();

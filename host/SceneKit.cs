@@ -93,7 +93,8 @@ public static class SceneKit
 	}
 
 	/// <summary>
-	/// A touch area (axis-aligned box of w by h) listed in the touch manager.
+	/// A touch area (axis-aligned box of w by h) listed in the touch manager; a button with a
+	/// sprite name also shows that sprite.
 	/// </summary>
 	public static CTouchCollider Touch(GameObject go, CTouchManager manager, float w, float h, bool touchable = true)
 	{
@@ -111,10 +112,6 @@ public static class SceneKit
 		if (spriteName != null)
 		{
 			Sprite(go, spriteName);
-		}
-		else
-		{
-			go.AddComponent<MeshRenderer>();
 		}
 		Touch(go, manager, w, h, touchable);
 		return go;
@@ -158,8 +155,8 @@ public static class SceneKit
 
 	/// <summary>
 	/// Public fields that the code only needs non-null: each null object field gets a child
-	/// object of its own (named after the field) with the component it asks for, arrays and lists
-	/// start empty, curves run from 0 to 1 and materials are plain. Fields of the game's own
+	/// object of its own (named after the field) with the component it asks for, hidden until the
+	/// code shows it; arrays and lists start empty, curves run from 0 to 1 and materials are plain. Fields of the game's own
 	/// component types are wired by the scene and left alone.
 	/// </summary>
 	public static void Fill(Component component)
@@ -188,7 +185,7 @@ public static class SceneKit
 		if (type == typeof(GameObject))
 		{
 			GameObject go = Obj(name, owner);
-			go.AddComponent<MeshRenderer>();
+			go.AddComponent<MeshRenderer>().enabled = false;
 			return go;
 		}
 		if (type == typeof(Transform))
@@ -197,11 +194,15 @@ public static class SceneKit
 		}
 		if (type == typeof(tk2dSprite))
 		{
-			return Sprite(Obj(name, owner), name);
+			tk2dSprite sprite = Sprite(Obj(name, owner), name);
+			sprite.renderer.enabled = false;
+			return sprite;
 		}
 		if (type == typeof(Renderer))
 		{
-			return Obj(name, owner).AddComponent<MeshRenderer>();
+			MeshRenderer renderer = Obj(name, owner).AddComponent<MeshRenderer>();
+			renderer.enabled = false;
+			return renderer;
 		}
 		if (type == typeof(tk2dTextMesh) || type == typeof(AudioSource) || type == typeof(ParticleSystem) ||
 			type == typeof(ParticleEmitter) || type == typeof(CTouchCollider))

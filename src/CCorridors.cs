@@ -77,8 +77,8 @@ public partial class CCorridors : MonoBehaviour {
 		m_Corridors[1].targetPos = m_Corridors[1].pipeGO.transform.position;
 		m_Corridors[1].defaultTextScale = m_Corridors[1].pipeTextGO.GetComponent<tk2dTextMesh>().scale;
 		m_Corridors[1].defaultTextPosition = m_Corridors[1].pipeTextGO.transform.position;
-		m_Corridors[1].pipeTextBgGO = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
-		m_Corridors[1].defaultTextBgScale = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
+		m_Corridors[1].pipeTextBgGO = m_Corridors[1].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
+		m_Corridors[1].defaultTextBgScale = m_Corridors[1].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
 		v = camera.WorldToScreenPoint(m_Corridors[1].targetPos);
 		v.x -= m_ScreenCenter.x;
 		v.y -= m_ScreenCenter.y;
@@ -89,8 +89,8 @@ public partial class CCorridors : MonoBehaviour {
 		m_Corridors[2].targetPos = m_Corridors[2].pipeGO.transform.position;
 		m_Corridors[2].defaultTextScale = m_Corridors[2].pipeTextGO.GetComponent<tk2dTextMesh>().scale;
 		m_Corridors[2].defaultTextPosition = m_Corridors[2].pipeTextGO.transform.position;
-		m_Corridors[2].pipeTextBgGO = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
-		m_Corridors[2].defaultTextBgScale = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
+		m_Corridors[2].pipeTextBgGO = m_Corridors[2].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
+		m_Corridors[2].defaultTextBgScale = m_Corridors[2].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
 		v = camera.WorldToScreenPoint(m_Corridors[2].targetPos);
 		v.x -= m_ScreenCenter.x;
 		v.y -= m_ScreenCenter.y;
@@ -101,8 +101,8 @@ public partial class CCorridors : MonoBehaviour {
 		m_Corridors[3].targetPos = m_Corridors[3].pipeGO.transform.position;
 		m_Corridors[3].defaultTextScale = m_Corridors[3].pipeTextGO.GetComponent<tk2dTextMesh>().scale;
 		m_Corridors[3].defaultTextPosition = m_Corridors[3].pipeTextGO.transform.position;
-		m_Corridors[3].pipeTextBgGO = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
-		m_Corridors[3].defaultTextBgScale = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
+		m_Corridors[3].pipeTextBgGO = m_Corridors[3].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
+		m_Corridors[3].defaultTextBgScale = m_Corridors[3].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
 		v = camera.WorldToScreenPoint(m_Corridors[3].targetPos);
 		v.x -= m_ScreenCenter.x;
 		v.y -= m_ScreenCenter.y;
@@ -113,8 +113,8 @@ public partial class CCorridors : MonoBehaviour {
 		m_Corridors[4].targetPos = m_Corridors[4].pipeGO.transform.position;
 		m_Corridors[4].defaultTextScale = m_Corridors[4].pipeTextGO.GetComponent<tk2dTextMesh>().scale;
 		m_Corridors[4].defaultTextPosition = m_Corridors[4].pipeTextGO.transform.position;
-		m_Corridors[4].pipeTextBgGO = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
-		m_Corridors[4].defaultTextBgScale = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
+		m_Corridors[4].pipeTextBgGO = m_Corridors[4].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
+		m_Corridors[4].defaultTextBgScale = m_Corridors[4].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
 		v = camera.WorldToScreenPoint(m_Corridors[4].targetPos);
 		v.x -= m_ScreenCenter.x;
 		v.y -= m_ScreenCenter.y;
@@ -125,8 +125,8 @@ public partial class CCorridors : MonoBehaviour {
 		m_Corridors[5].targetPos = m_Corridors[5].pipeGO.transform.position;
 		m_Corridors[5].defaultTextScale = m_Corridors[5].pipeTextGO.GetComponent<tk2dTextMesh>().scale;
 		m_Corridors[5].defaultTextPosition = m_Corridors[5].pipeTextGO.transform.position;
-		m_Corridors[5].pipeTextBgGO = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
-		m_Corridors[5].defaultTextBgScale = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
+		m_Corridors[5].pipeTextBgGO = m_Corridors[5].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
+		m_Corridors[5].defaultTextBgScale = m_Corridors[5].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
 		v = camera.WorldToScreenPoint(m_Corridors[5].targetPos);
 		v.x -= m_ScreenCenter.x;
 		v.y -= m_ScreenCenter.y;
@@ -137,8 +137,8 @@ public partial class CCorridors : MonoBehaviour {
 		m_Corridors[6].targetPos = m_Corridors[6].pipeGO.transform.position;
 		m_Corridors[6].defaultTextScale = m_Corridors[6].pipeTextGO.GetComponent<tk2dTextMesh>().scale;
 		m_Corridors[6].defaultTextPosition = m_Corridors[6].pipeTextGO.transform.position;
-		m_Corridors[6].pipeTextBgGO = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
-		m_Corridors[6].defaultTextBgScale = m_Corridors[0].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
+		m_Corridors[6].pipeTextBgGO = m_Corridors[6].pipeGO.GetComponent<CPipe>().m_PipeTextBg.gameObject;
+		m_Corridors[6].defaultTextBgScale = m_Corridors[6].pipeGO.GetComponent<CPipe>().m_PipeTextBg.scale;
 		v = camera.WorldToScreenPoint(m_Corridors[6].targetPos);
 		v.x -= m_ScreenCenter.x;
 		v.y -= m_ScreenCenter.y;

@@ -235,6 +235,10 @@ public class CTutorialSystem : MonoBehaviour {
         PlayerPrefs.DeleteKey(c_TutorialRepairShownRegName);
         PlayerPrefs.DeleteKey(c_TutorialTimeWarpShownRegName);
         PlayerPrefs.DeleteKey(c_TutorialHintShownRegName);
+        foreach (ETutorialType type in System.Enum.GetValues(typeof(ETutorialType)))
+        {
+            PlayerPrefs.DeleteKey(GetTutorialShownRegName(type));
+        }
 
         // Init returns early once s_Inited is set and will not reread the deleted keys, so the
         // static copies are reset here by hand to the same defaults Init uses.
@@ -334,8 +338,20 @@ public class CTutorialSystem : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Stored under "Tutorial " + type + " Shown", the pattern of c_TutorialPowerRepairShownRegName.
+    /// </summary>
+    private static string GetTutorialShownRegName(ETutorialType type)
+    {
+        return "Tutorial " + type + " Shown";
+    }
+
+    /// <summary>
+    /// Marks a tutorial without a counter as shown, so CanShowTutorial no longer allows it.
+    /// </summary>
     public static void SetTutorialShown(ETutorialType type)
     {
+        PlayerPrefs.SetInt(GetTutorialShownRegName(type), 1);
     }
 
     public static void SetUIArrowDontShow(EUIArrowDirection arrowDir)
@@ -379,8 +395,8 @@ public class CTutorialSystem : MonoBehaviour {
         else if (type == ETutorialType.PowerHint)
             return s_TutorialHintShown < 2;
         
-        // Types without a counter are always allowed once the checks above pass.
-        return true;
+        // Types without a counter are allowed until SetTutorialShown marks them.
+        return PlayerPrefs.GetInt(GetTutorialShownRegName(type), 0) == 0;
     }
 
     public void SetSwipeDirection(Vector3 direction)

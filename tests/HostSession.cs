@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// The start program kept open: commands go in one at a time and `show` reads the screen back,
+/// so a test can play the way a person does, from what the screen shows.
+/// </summary>
+public sealed class HostSession : IDisposable
+{
+	readonly Process m_Process;
+	public readonly string Prefs;
+
+	/// <summary>
+	/// Every screen read so far.
+	/// </summary>
+	public readonly System.Text.StringBuilder Seen = new System.Text.StringBuilder();
+
+	public HostSession(string prefs, params string[] args)
+	{
+		Prefs = HostRun.NewPrefs(prefs);
+		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "host.dll"));
+		List<string> all = new List<string> { "--prefs", Prefs, "--seed", "3" };
+		if (Array.IndexOf(args, "--config-server") < 0)
+		{
+			all.AddRange(new string[] { "--config-server", "http://127.0.0.1:1" });
+		}
+		all.AddRange(args);
+		foreach (string a in all)
+		{
+			info.ArgumentList.Add(a);
+		}
+		m_Process = Process.Start(info);
+		m_Process.ErrorDataReceived += (s, e) => { };
+		m_Process.BeginErrorReadLine();
+	}
+
+	public void Send(params string[] commands)
+	{
+		foreach (string c in commands)
+		{
+			m_Process.StandardInput.WriteLine(c);
+		}
+		m_Process.StandardInput.Flush();
+	}
+
+	/// <summary>
+	/// Everything printed since the last call, up to and including the screen.
+	/// </summary>
+	public string Show()
+	{
+		Send("show");
+		List<string> lines = new List<string>();
+		bool camera = false;
+		string line;
+		while ((line = m_Process.StandardOutput.ReadLine()) != null && !(camera && line.Length == 0))
+		{
+			camera |= line.StartsWith("camera:");
+			lines.Add(line);
+		}
+		string screen = string.Join("\n", lines);
+		Seen.AppendLine(screen);
+		return screen;
+	}
+
+	/// <summary>
+	/// Quits the game and returns the saved preferences.
+	/// </summary>
+	public string Quit()
+	{
+		Send("quit");
+		m_Process.StandardOutput.ReadToEnd();
+		m_Process.WaitForExit();
+		return File.ReadAllText(Prefs);
+	}
+
+	public void Dispose()
+	{
+		if (!m_Process.HasExited)
+		{
+			m_Process.Kill();
+		}
+	}
+
+	public static string Item(string screen)
+	{
+		Match m = Regex.Match(screen, "picture flying_object: (.*) at ");
+		return m.Success ? m.Groups[1].Value : null;
+	}
+
+	/// <summary>
+	/// The pipe whose label is one of the item's words, and the other labelled pipes.
+	/// </summary>
+	public static string RightPipe(string screen, List<string> others)
+	{
+		string item = " " + Item(screen) + " ";
+		string right = null;
+		foreach (Match m in Regex.Matches(screen, "text (pipe0\\d)text: (.*)"))
+		{
+			if (right == null && item.Contains(" " + m.Groups[2].Value + " "))
+			{
+				right = m.Groups[1].Value;
+			}
+			else
+			{
+				others.Add(m.Groups[1].Value);
+			}
+		}
+		return right;
+	}
+
+	/// <summary>
+	/// Throws each flying item to its pipe (or to a wrong one) until the round-end buttons show or
+	/// the time runs out; zaps cacti and takes offered tutorial bottles. Returns the last screen.
+	/// </summary>
+	public string Play(float seconds, bool wrong = false, int throws = int.MaxValue)
+	{
+		string screen = Show();
+		for (float t = 0f; t < seconds && throws > 0; t += 0.2f)
+		{
+			if (screen.Contains("buttons: ") && (screen.Contains("ReplayButton") || screen.Contains("SaveMeBottle")))
+			{
+				break;
+			}
+			Match bottle = Regex.Match(screen, "tutorial_bottle_\\w+");
+			string item = Item(screen);
+			List<string> others = new List<string>();
+			if (bottle.Success && screen.Contains("buttons: ") && screen.Substring(screen.IndexOf("buttons: ")).Contains(bottle.Value))
+			{
+				Send("tap " + bottle.Value, "wait 0.3");
+			}
+			else if (item != null && screen.Contains("text item_score") && item.Contains("cactus"))
+			{
+				Match at = Regex.Match(screen, "picture flying_object: .* at (\\d+),(\\d+)");
+				int x = int.Parse(at.Groups[1].Value);
+				Send("touch2 " + Math.Max(0, x - 200) + "," + at.Groups[2].Value + " " + (x + 200) + "," + at.Groups[2].Value + " 0.2", "wait 0.3");
+			}
+			else if (item != null && screen.Contains("text item_score"))
+			{
+				string right = RightPipe(screen, others);
+				Send("drag flying_object " + (wrong ? others[0] : right) + "collider 0.15", "wait 0.3");
+				throws--;
+			}
+			else
+			{
+				Send("wait 0.2");
+			}
+			screen = Show();
+		}
+		return screen;
+	}
+}

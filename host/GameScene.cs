@@ -330,6 +330,7 @@ public static class GameScene
 		Obj("particles", logic.m_SplitParticlePrefab.transform).AddComponent<ParticleSystem>();
 		logic.m_AirParticles = Obj("air_particles", null).AddComponent<ParticleSystem>();
 		logic.m_SandStorm = Inactive(Obj("sandstorm", null, 0f, 0f, 60f)).AddComponent<ParticleSystem>();
+		logic.m_SandStorm.emissionRate = 50f;
 		logic.m_SandStorm.gameObject.AddComponent<MeshRenderer>();
 		logic.m_SandStorm.gameObject.AddComponent<CSandstorm>();
 		GameObject cactusEffect = Inactive(Obj("cactus_effect", null, 0f, 0f, 50f));
@@ -883,6 +884,7 @@ public static class GameScene
 		GameObject reset = Obj("reset_holder", front, 0f, 0f, 0f);
 		camera.m_SettingsReset = reset.transform;
 		settings.m_ResetGameGO1 = RendererObj("toilet", reset);
+		settings.m_ResetGameGO1.transform.localPosition = new Vector3(0f, 300f, 0f);
 		Obj("splachovadlo_anchor_local", settings.m_ResetGameGO1.transform, 0f, 600f, 0f);
 		Button("splachovadlo", settings.m_ResetGameGO1.transform, 0f, 450f, 0f, 150f, 200f, touch);
 		settings.m_FanTransform = Obj("fan", middle, 0f, 300f, 0f).transform;

@@ -85,28 +85,52 @@ public sealed class HostSession : IDisposable
 		}
 	}
 
-	public static string Item(string screen)
+	/// <summary>
+	/// A flying item that can be thrown now (its score shows): the object name, the item and where
+	/// it is on the screen.
+	/// </summary>
+	public static Match Item(string screen)
 	{
-		Match m = Regex.Match(screen, "picture flying_object: (.*) at ");
-		return m.Success ? m.Groups[1].Value : null;
+		foreach (string suffix in new string[] { "", "_split" })
+		{
+			Match m = Regex.Match(screen, "picture (flying_object" + suffix + "): (.*) at (\\d+),(\\d+)");
+			if (m.Success && screen.Contains("text item_score" + suffix + ":"))
+			{
+				return m;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>
-	/// The pipe whose label is one of the item's words, and the other labelled pipes.
+	/// Pipe labels as last seen: during a blackout they are remembered, as a player does.
 	/// </summary>
-	public static string RightPipe(string screen, List<string> others)
+	readonly Dictionary<string, string> m_Labels = new Dictionary<string, string>();
+
+	/// <summary>
+	/// The pipe whose label is one of the item's words; the other labelled pipes go to others.
+	/// </summary>
+	string RightPipe(string screen, string itemName, List<string> others)
 	{
-		string item = " " + Item(screen) + " ";
-		string right = null;
-		foreach (Match m in Regex.Matches(screen, "text (pipe0\\d)text: (.*)"))
+		MatchCollection labels = Regex.Matches(screen, "text (pipe0\\d)text: (.*)");
+		if (labels.Count > 0)
 		{
-			if (right == null && item.Contains(" " + m.Groups[2].Value + " "))
+			m_Labels.Clear();
+			foreach (Match m in labels)
 			{
-				right = m.Groups[1].Value;
+				m_Labels[m.Groups[1].Value] = m.Groups[2].Value;
+			}
+		}
+		string right = null;
+		foreach (KeyValuePair<string, string> label in m_Labels)
+		{
+			if (right == null && (" " + itemName + " ").Contains(" " + label.Value + " "))
+			{
+				right = label.Key;
 			}
 			else
 			{
-				others.Add(m.Groups[1].Value);
+				others.Add(label.Key);
 			}
 		}
 		return right;
@@ -126,22 +150,21 @@ public sealed class HostSession : IDisposable
 				break;
 			}
 			Match bottle = Regex.Match(screen, "tutorial_bottle_\\w+");
-			string item = Item(screen);
+			Match item = Item(screen);
 			List<string> others = new List<string>();
 			if (bottle.Success && screen.Contains("buttons: ") && screen.Substring(screen.IndexOf("buttons: ")).Contains(bottle.Value))
 			{
 				Send("tap " + bottle.Value, "wait 0.3");
 			}
-			else if (item != null && screen.Contains("text item_score") && item.Contains("cactus"))
+			else if (item != null && item.Groups[2].Value.Contains("cactus"))
 			{
-				Match at = Regex.Match(screen, "picture flying_object: .* at (\\d+),(\\d+)");
-				int x = int.Parse(at.Groups[1].Value);
-				Send("touch2 " + Math.Max(0, x - 200) + "," + at.Groups[2].Value + " " + (x + 200) + "," + at.Groups[2].Value + " 0.2", "wait 0.3");
+				int x = int.Parse(item.Groups[3].Value);
+				Send("touch2 " + Math.Max(0, x - 200) + "," + item.Groups[4].Value + " " + (x + 200) + "," + item.Groups[4].Value + " 0.2", "wait 0.3");
 			}
-			else if (item != null && screen.Contains("text item_score"))
+			else if (item != null)
 			{
-				string right = RightPipe(screen, others);
-				Send("drag flying_object " + (wrong ? others[0] : right) + "collider 0.15", "wait 0.3");
+				string right = RightPipe(screen, item.Groups[2].Value, others);
+				Send("drag " + item.Groups[1].Value + " " + (wrong ? others[0] : right) + "collider 0.15", "wait 0.3");
 				throws--;
 			}
 			else

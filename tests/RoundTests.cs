@@ -214,4 +214,25 @@ public class RoundTests
 			Assert.Equal(1000, Pref(h.Quit(), "CoinsCount"));
 		}
 	}
+
+	[Fact]
+	public void BlackoutHidesThePipeLabelsAndSandstormBlows()
+	{
+		using (HostSession h = new HostSession(NoTutorials, "--scene", "Menu"))
+		{
+			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start4", "wait 5", "tap 320,480", "wait 0.5");
+			h.Play(120);
+			string seen = h.Seen.ToString();
+			Assert.Contains("text blackout_text: BLACKOUT", seen);
+			// Some screen during the blackout has an item but no pipe label.
+			Assert.Contains(seen.Substring(seen.IndexOf("blackout_text")).Split("camera: "),
+				screen => screen.Contains("picture flying_object") && !screen.Contains("text pipe0"));
+		}
+		using (HostSession h = new HostSession(NoTutorials, "--scene", "Menu"))
+		{
+			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start2", "wait 5", "tap 320,480", "wait 0.5");
+			h.Play(120);
+			Assert.Contains("effect sandstorm", h.Seen.ToString());
+		}
+	}
 }

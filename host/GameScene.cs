@@ -851,18 +851,18 @@ public static class GameScene
 		GameObject panel = Obj("panel", front, 0f, 0f, 0f);
 		ShakerOn(panel, camera);
 		camera.m_SettingsPanel = panel.transform;
-		settings.m_MusicCaption = Text("music_caption", panel.transform, 0f, 650f, 0f, 80f);
-		settings.m_MusicButtonGO = Button("music", panel.transform, 0f, 550f, 0f, 300f, 100f, touch);
+		settings.m_MusicCaption = Text("music_caption", panel.transform, 0f, 580f, 0f, 60f);
+		settings.m_MusicButtonGO = Button("music", panel.transform, 0f, 500f, 0f, 300f, 80f, touch);
 		settings.m_MusicButtonGO.AddComponent<MeshRenderer>();
 		settings.m_MusicButtonOverGO = RendererObj("music_light", settings.m_MusicButtonGO);
-		settings.m_VibrationsCaption = Text("vibrations_caption", panel.transform, 0f, 450f, 0f, 80f);
-		settings.m_VibrationsButtonGO = Button("vibrations", panel.transform, 0f, 350f, 0f, 300f, 100f, touch);
+		settings.m_VibrationsCaption = Text("vibrations_caption", panel.transform, 0f, 400f, 0f, 60f);
+		settings.m_VibrationsButtonGO = Button("vibrations", panel.transform, 0f, 320f, 0f, 300f, 80f, touch);
 		settings.m_VibrationsButtonGO.AddComponent<MeshRenderer>();
 		settings.m_VibrationsButtonOverGO = RendererObj("vibrations_light", settings.m_VibrationsButtonGO);
 		settings.m_VibrationsCollider = settings.m_VibrationsButtonGO;
-		settings.m_FbButtonOverGO = RendererObj("fb_over", Button("fb", panel.transform, 200f, 200f, 0f, 180f, 120f, touch));
-		settings.m_TwitterButtonOverGO = RendererObj("twitt_over", Button("twitt", panel.transform, 0f, 200f, 0f, 180f, 120f, touch));
-		settings.m_MailButtonOverGO = RendererObj("mail_over", Button("mail", panel.transform, -200f, 200f, 0f, 180f, 120f, touch));
+		settings.m_FbButtonOverGO = RendererObj("fb_over", Button("fb", panel.transform, 200f, 200f, 0f, 180f, 100f, touch));
+		settings.m_TwitterButtonOverGO = RendererObj("twitt_over", Button("twitt", panel.transform, 0f, 200f, 0f, 180f, 100f, touch));
+		settings.m_MailButtonOverGO = RendererObj("mail_over", Button("mail", panel.transform, -200f, 200f, 0f, 180f, 100f, touch));
 		settings.m_CopyButtonOverGO = RendererObj("copy_over", Button("copy", panel.transform, 0f, 100f, 0f, 400f, 80f, touch));
 		foreach (GameObject over in new GameObject[] { settings.m_FbButtonOverGO, settings.m_TwitterButtonOverGO, settings.m_MailButtonOverGO, settings.m_CopyButtonOverGO })
 		{
@@ -871,22 +871,22 @@ public static class GameScene
 
 		GameObject language = Obj("language_holder", front, 0f, 0f, 0f);
 		camera.m_SettingsLanguage = language.transform;
-		Button("language", language.transform, 0f, 600f, 0f, 400f, 200f, touch);
-		settings.m_LanguageTextRefPos = Obj("language_ref", language.transform, 0f, 600f, -1f);
+		Button("language", language.transform, 0f, 680f, 0f, 400f, 80f, touch);
+		settings.m_LanguageTextRefPos = Obj("language_ref", language.transform, 0f, 680f, -1f);
 		string[] names = { "English", "Deutsch", "Français", "Español", "Português" };
 		settings.m_LanguageTexts = new tk2dTextMesh[5];
 		for (int i = 0; i < 5; i++)
 		{
-			settings.m_LanguageTexts[i] = Text("language_" + i, language.transform, 0f, 600f, -1f, 80f, names[i]);
+			settings.m_LanguageTexts[i] = Text("language_" + i, language.transform, 0f, 680f, -1f, 60f, names[i]);
 			settings.m_LanguageTexts[i].renderer.enabled = false;
 		}
 
 		GameObject reset = Obj("reset_holder", front, 0f, 0f, 0f);
 		camera.m_SettingsReset = reset.transform;
 		settings.m_ResetGameGO1 = RendererObj("toilet", reset);
-		settings.m_ResetGameGO1.transform.localPosition = new Vector3(0f, 300f, 0f);
-		Obj("splachovadlo_anchor_local", settings.m_ResetGameGO1.transform, 0f, 600f, 0f);
-		Button("splachovadlo", settings.m_ResetGameGO1.transform, 0f, 450f, 0f, 150f, 200f, touch);
+		settings.m_ResetGameGO1.transform.localPosition = new Vector3(0f, 100f, 0f);
+		Obj("splachovadlo_anchor_local", settings.m_ResetGameGO1.transform, 0f, 450f, 0f);
+		Button("splachovadlo", settings.m_ResetGameGO1.transform, 0f, 300f, 0f, 150f, 200f, touch);
 		settings.m_FanTransform = Obj("fan", middle, 0f, 300f, 0f).transform;
 		Button("vrtule_collider", settings.m_FanTransform, 0f, 0f, 0f, 200f, 200f, touch);
 		settings.m_FanSoundAngle = 30f;

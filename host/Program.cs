@@ -12,8 +12,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string scene = "Start";
-		int width = 640;
-		int height = 960;
+		int width = 960;
+		int height = 640;
 		string prefs = null;
 		int? seed = null;
 		string configServer = "http://127.0.0.1:8765";

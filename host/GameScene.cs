@@ -922,7 +922,7 @@ public static class GameScene
 		GameObject[] carousels = new GameObject[5];
 		for (int c = 0; c < 5; c++)
 		{
-			GameObject carousel = Obj("carusel0" + (c + 1), middle, 0f, -100f - c * 130f, -c);
+			GameObject carousel = Obj("carusel0" + (c + 1), middle, 0f, 260f - c * 130f, -c);
 			CMovingEllipse ellipse = carousel.AddComponent<CMovingEllipse>();
 			ellipse.m_LengthA = 700f;
 			ellipse.m_BuzzerPeriod = Mathf.PI / 5f;
@@ -935,7 +935,7 @@ public static class GameScene
 				item.transform.localScale = new Vector3(100f, 100f, 1f);
 				item.AddComponent<MeshRenderer>();
 				RendererObj("back", item);
-				item.AddComponent<CMovingEllipseItem>().m_StartPosOnEllipse = 1.5f * Mathf.PI + i * Mathf.PI / 5f;
+				item.AddComponent<CMovingEllipseItem>().m_StartPosOnEllipse = i * Mathf.PI / 5f;
 				ellipse.m_Items.Add(item);
 			}
 			carousels[c] = carousel;

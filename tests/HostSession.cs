@@ -18,6 +18,28 @@ public sealed class HostSession : IDisposable
 	/// </summary>
 	public readonly System.Text.StringBuilder Seen = new System.Text.StringBuilder();
 
+	readonly System.Text.StringBuilder m_Log = new System.Text.StringBuilder();
+
+	/// <summary>
+	/// Whether the game or a stand-in wrote the text to the log (standard error) within a few
+	/// seconds; the log comes on its own pipe, so it may trail the screen.
+	/// </summary>
+	public bool Logged(string text)
+	{
+		for (int i = 0; i < 50; i++)
+		{
+			lock (m_Log)
+			{
+				if (m_Log.ToString().Contains(text))
+				{
+					return true;
+				}
+			}
+			System.Threading.Thread.Sleep(100);
+		}
+		return false;
+	}
+
 	public HostSession(string prefs, params string[] args)
 	{
 		Prefs = HostRun.NewPrefs(prefs);
@@ -34,7 +56,7 @@ public sealed class HostSession : IDisposable
 			info.ArgumentList.Add(a);
 		}
 		m_Process = Process.Start(info);
-		m_Process.ErrorDataReceived += (s, e) => { };
+		m_Process.ErrorDataReceived += (s, e) => { lock (m_Log) { m_Log.AppendLine(e.Data); } };
 		m_Process.BeginErrorReadLine();
 	}
 

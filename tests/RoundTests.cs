@@ -8,15 +8,15 @@ using Xunit;
 /// </summary>
 public class RoundTests
 {
-	const string NoTutorials = "int\tTutorials On\t0\n";
+	internal const string NoTutorials = "int\tTutorials On\t0\n";
 	const string Level2 = "string\tClassic_ActLevelPack\t2 tubes\nint\tClassic_ActLevel\t2\n";
 
-	static void StartClassic(HostSession h)
+	internal static void StartClassic(HostSession h)
 	{
 		h.Send("wait 1", "tap PlayButton_Classic", "wait 4", "tap 320,480", "wait 1");
 	}
 
-	static int Pref(string prefs, string key)
+	internal static int Pref(string prefs, string key)
 	{
 		return int.Parse(Regex.Match(prefs, "\t" + key + "\t(-?\\d+)").Groups[1].Value);
 	}

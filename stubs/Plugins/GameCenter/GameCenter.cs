@@ -131,6 +131,7 @@ public static class GameCenterBinding
 		{
 			s_Scores[leaderboardId] = score;
 		}
+		UnityStub.Engine.Log.WriteLine("Game Center: score " + score + " reported to " + leaderboardId);
 		PluginQueue.Later(() => GameCenterManager.ReportScoreFinished(leaderboardId));
 	}
 

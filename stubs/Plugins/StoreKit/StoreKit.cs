@@ -1,6 +1,5 @@
 // Stand-in for the StoreKit plugin (in-app purchases). It answers unpaid: products are listed from
-// the requested ids, a purchase fails and a restore finds nothing. Only a test's own call to
-// MarkPaidForTest may make a product paid.
+// the requested ids, a purchase fails and a restore finds nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,23 +28,12 @@ public static class StoreKitManager
 	public static event Action<string> restoreTransactionsFailedEvent;
 
 	internal static void ProductListReceived(List<StoreKitProduct> products) { if (productListReceivedEvent != null) productListReceivedEvent(products); }
-	internal static void PurchaseSuccessful(StoreKitTransaction t) { if (purchaseSuccessfulEvent != null) purchaseSuccessfulEvent(t); }
 	internal static void PurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
 	internal static void RestoreFinished() { if (restoreTransactionsFinishedEvent != null) restoreTransactionsFinishedEvent(); }
 }
 
 public static class StoreKitBinding
 {
-	static readonly List<StoreKitTransaction> s_Paid = new List<StoreKitTransaction>();
-
-	/// <summary>
-	/// For tests only: the store then sells this product.
-	/// </summary>
-	public static void MarkPaidForTest(string productIdentifier)
-	{
-		s_Paid.Add(new StoreKitTransaction { productIdentifier = productIdentifier });
-	}
-
 	public static bool canMakePayments() { return true; }
 
 	/// <summary>
@@ -63,23 +51,15 @@ public static class StoreKitBinding
 
 	public static void purchaseProduct(string productIdentifier, int quantity)
 	{
-		StoreKitTransaction paid = s_Paid.Find(t => t.productIdentifier == productIdentifier);
-		UnityStub.Engine.Output("StoreKit: purchase " + productIdentifier + (paid != null ? " (paid)" : " (unpaid)"));
-		if (paid != null)
-		{
-			PluginQueue.Later(() => StoreKitManager.PurchaseSuccessful(paid));
-		}
-		else
-		{
-			PluginQueue.Later(() => StoreKitManager.PurchaseFailed("Payment not made"));
-		}
+		UnityStub.Engine.Output("StoreKit: purchase " + productIdentifier + " (unpaid)");
+		PluginQueue.Later(() => StoreKitManager.PurchaseFailed("Payment not made"));
 	}
 
 	public static void restoreCompletedTransactions()
 	{
-		UnityStub.Engine.Output("StoreKit: restore purchases (" + s_Paid.Count + " found)");
+		UnityStub.Engine.Output("StoreKit: restore purchases (0 found)");
 		PluginQueue.Later(StoreKitManager.RestoreFinished);
 	}
 
-	public static List<StoreKitTransaction> getAllSavedTransactions() { return new List<StoreKitTransaction>(s_Paid); }
+	public static List<StoreKitTransaction> getAllSavedTransactions() { return new List<StoreKitTransaction>(); }
 }

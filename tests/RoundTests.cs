@@ -144,36 +144,39 @@ public class RoundTests
 		}
 	}
 
-	[Fact]
-	public void EarthquakeSpeedAndCactiComeAndZappedCactiDoNotCrash()
+	/// <summary>
+	/// Plays a level of "3 tubes" picked in the level select through; returns every screen seen.
+	/// </summary>
+	static string PlayPackThreeLevel(int level)
 	{
 		using (HostSession h = new HostSession(NoTutorials, "--scene", "Menu"))
 		{
-			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start3", "wait 5", "tap 320,480", "wait 0.5");
+			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start" + level, "wait 5", "tap 320,480", "wait 0.5");
 			h.Play(120);
-			string seen = h.Seen.ToString();
-			Assert.Contains("text earthquake_text: EARTHQUAKE", seen);
-			Assert.Contains("text speed_text: SPEED", seen);
-			Assert.Contains("cactus", seen);
-			Assert.Contains("text final_move: LAST MOVE", seen);
-			Assert.DoesNotContain("crash1_left", seen);
+			return h.Seen.ToString();
 		}
+	}
+
+	[Fact]
+	public void EarthquakeSpeedAndCactiComeAndZappedCactiDoNotCrash()
+	{
+		string seen = PlayPackThreeLevel(3);
+		Assert.Contains("text earthquake_text: EARTHQUAKE", seen);
+		Assert.Contains("text speed_text: SPEED", seen);
+		Assert.Contains("cactus", seen);
+		Assert.Contains("text final_move: LAST MOVE", seen);
+		Assert.DoesNotContain("crash1_left", seen);
 	}
 
 	[Fact]
 	public void SwapTurnsThePipeLabelsAndSplitThrowsTwoItems()
 	{
-		using (HostSession h = new HostSession(NoTutorials, "--scene", "Menu"))
-		{
-			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start1", "wait 5", "tap 320,480", "wait 0.5");
-			string first = h.Show();
-			h.Play(120);
-			string seen = h.Seen.ToString();
-			Assert.Contains("text swap_text: SWAP", seen);
-			Assert.Contains("picture flying_object_split", seen);
-			string after = seen.Substring(seen.IndexOf("swap_text"));
-			Assert.NotEqual(Regex.Match(first, "text pipe03text: (.*)").Groups[1].Value, Regex.Match(after.Substring(after.IndexOf("text item_score")), "text pipe03text: (.*)").Groups[1].Value);
-		}
+		string seen = PlayPackThreeLevel(1);
+		string first = seen.Substring(0, seen.IndexOf("camera: ", seen.IndexOf("camera: ") + 1));
+		Assert.Contains("text swap_text: SWAP", seen);
+		Assert.Contains("picture flying_object_split", seen);
+		string after = seen.Substring(seen.IndexOf("swap_text"));
+		Assert.NotEqual(Regex.Match(first, "text pipe03text: (.*)").Groups[1].Value, Regex.Match(after.Substring(after.IndexOf("text item_score")), "text pipe03text: (.*)").Groups[1].Value);
 	}
 
 	[Fact]
@@ -218,21 +221,11 @@ public class RoundTests
 	[Fact]
 	public void BlackoutHidesThePipeLabelsAndSandstormBlows()
 	{
-		using (HostSession h = new HostSession(NoTutorials, "--scene", "Menu"))
-		{
-			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start4", "wait 5", "tap 320,480", "wait 0.5");
-			h.Play(120);
-			string seen = h.Seen.ToString();
-			Assert.Contains("text blackout_text: BLACKOUT", seen);
-			// Some screen during the blackout has an item but no pipe label.
-			Assert.Contains(seen.Substring(seen.IndexOf("blackout_text")).Split("camera: "),
-				screen => screen.Contains("picture flying_object") && !screen.Contains("text pipe0"));
-		}
-		using (HostSession h = new HostSession(NoTutorials, "--scene", "Menu"))
-		{
-			h.Send("wait 0.5", "tap item_lvl2", "wait 0.3", "tap item_start2", "wait 5", "tap 320,480", "wait 0.5");
-			h.Play(120);
-			Assert.Contains("effect sandstorm", h.Seen.ToString());
-		}
+		string seen = PlayPackThreeLevel(4);
+		Assert.Contains("text blackout_text: BLACKOUT", seen);
+		// Some screen during the blackout has an item but no pipe label.
+		Assert.Contains(seen.Substring(seen.IndexOf("blackout_text")).Split("camera: "),
+			screen => screen.Contains("picture flying_object") && !screen.Contains("text pipe0"));
+		Assert.Contains("effect sandstorm", PlayPackThreeLevel(2));
 	}
 }

@@ -17,7 +17,6 @@ public enum GameCenterLeaderboardTimeScope
 public class GameCenterPlayer
 {
 	public string playerId;
-	public string alias;
 	public string displayName;
 }
 
@@ -27,7 +26,6 @@ public class GameCenterScore
 	public string formattedValue;
 	public long value;
 	public string playerId;
-	public string alias;
 	public int rank;
 }
 
@@ -157,7 +155,7 @@ public static class GameCenterBinding
 		List<GameCenterPlayer> players = new List<GameCenterPlayer>();
 		foreach (string[] f in ReadFriends())
 		{
-			players.Add(new GameCenterPlayer { playerId = f[0], alias = f[1], displayName = f[1] });
+			players.Add(new GameCenterPlayer { playerId = f[0], displayName = f[1] });
 		}
 		PluginQueue.Later(() => GameCenterManager.PlayerDataLoaded(players));
 	}
@@ -172,7 +170,7 @@ public static class GameCenterBinding
 		long own;
 		if (s_Scores.TryGetValue(leaderboardId, out own))
 		{
-			scores.Add(new GameCenterScore { playerId = LocalPlayerId, alias = "me", value = own });
+			scores.Add(new GameCenterScore { playerId = LocalPlayerId, value = own });
 		}
 		foreach (string[] f in ReadFriends())
 		{
@@ -181,7 +179,7 @@ public static class GameCenterBinding
 				long value;
 				if (f[i].StartsWith(leaderboardId + "=") && long.TryParse(f[i].Substring(leaderboardId.Length + 1), out value))
 				{
-					scores.Add(new GameCenterScore { playerId = f[0], alias = f[1], value = value });
+					scores.Add(new GameCenterScore { playerId = f[0], value = value });
 				}
 			}
 		}

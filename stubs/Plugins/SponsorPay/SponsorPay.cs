@@ -7,8 +7,6 @@ namespace SponsorPay
 {
 	public class RequestError
 	{
-		public string Type;
-		public string Code;
 		public string Message;
 	}
 

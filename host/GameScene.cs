@@ -351,6 +351,8 @@ public static class GameScene
 	{
 		GameObject root = Obj("bubble", null, 0f, 0f, 96f);
 		bubble.m_GameLogic = logic;
+		// Hiding reverses the show: buttons and help icons fly back from where they rest.
+		bubble.m_ButtonHideAnimation = Curve(1f, 0f);
 		bubble.m_LeftSmokeGO = RendererObj("smoke_left", root);
 		bubble.m_LeftSmokeGO.AddComponent<CPlaneShake>();
 		bubble.m_LeftSmokeGO.renderer.enabled = false;

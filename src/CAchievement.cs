@@ -164,6 +164,11 @@ public class CAchievements : MonoBehaviour
 		switch(mode)
 		{
 		case EGameMode.CLASSIC:
+			// Like KingOfTheDump, the sorter achievements need the milestone level finished.
+			if(!leveldone)
+			{
+				break;
+			}
 			// Pack names are compared as exact strings, so a renamed pack silently stops awarding
 			// its achievement.
 			if(levelPack == "2 tubes" && level == 5)

@@ -630,7 +630,7 @@ public class CBubbleText : MonoBehaviour
 		m_ResumeButtonCollider.m_Touchable = !(m_BubbleType == EBubbleType.GAME_OVER || m_BubbleType == EBubbleType.WEB_GAME_END);
 		m_ReplayButtonCollider.m_Touchable = true;
 		m_QuitButtonCollider.m_Touchable = true;
-		m_SkipButtonCollider.m_Touchable = m_BubbleType == EBubbleType.GAME_OVER;
+		m_SkipButtonCollider.m_Touchable = m_BubbleType == EBubbleType.GAME_OVER && CGameSettings.GameMode != EGameMode.FAST && !m_GameLogic.IsLastLevel();
 		m_AppStoreCollider.m_Touchable = m_BubbleType == EBubbleType.WEB_GAME_END;
 	}
 	
@@ -713,11 +713,10 @@ public class CBubbleText : MonoBehaviour
 				buttons[i].transform.rotation = Quaternion.Euler(0.0f, -180f, rotationPhase * 740.0f);
 				
 				button.renderer.enabled = phase <= 1.0f;
-				
-				// This yield sits inside the for loop. Each frame advances only one button, and
-				// the time limit is checked only after a full pass over the list.
-				yield return 0;
 			}
+			
+			// Every button moves each frame.
+			yield return 0;
 		}
 		
 		m_ResumeButtonGO.renderer.enabled = false;
@@ -1128,7 +1127,7 @@ public class CBubbleText : MonoBehaviour
 		CTextDB.ScaleText(m_NewRecord1Text, m_NewRecord2Text);
 		
 		CTextDB.ScaleTextToWidth(m_SkipRoundText.GetComponent<tk2dTextMesh>(), 440.0f, 160.0f);
-		CTextDB.ScaleTextToWidth(m_SkipRoundText.GetComponent<tk2dTextMesh>(), 440.0f, 160.0f);
+		CTextDB.ScaleTextToWidth(m_BuyCoinsText.GetComponent<tk2dTextMesh>(), 440.0f, 160.0f);
 	}
 	
 	public IEnumerator FadeInBestScore()

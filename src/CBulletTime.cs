@@ -332,6 +332,11 @@ public class CBulletTime : MonoBehaviour
 	
 	public void Cancel()
 	{
+		// Fight-for-life is ended as StopFightForLife does, so its caption is hidden.
+		if ( m_State == EState.FIGHT_FOR_LIFE )
+		{
+			StopFightForLife();
+		}
 		if ( m_State != EState.READY )
 		{
 			m_State = EState.CANCEL;

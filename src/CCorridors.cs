@@ -230,7 +230,7 @@ public partial class CCorridors : MonoBehaviour {
 				m_Corridors[m_CorridorsOrder[i]].pipeType = ts;
 				// The type's space-separated words are what IsRightTube matches against.
 				m_Corridors[m_CorridorsOrder[i]].splitedPipeType = new List<string>(ts.Split(new char[]{' '}));
-				m_Corridors[m_CorridorsOrder[i]].defaultHalfWidth = m_Corridors[m_CorridorsOrder[i]].pipeTextGO.GetComponent<tk2dTextMesh>().GetMeshDimensionsForString(m_Corridors[m_CorridorsOrder[i]].pipeType).x / 2.0f;
+				m_Corridors[m_CorridorsOrder[i]].defaultHalfWidth = m_Corridors[m_CorridorsOrder[i]].pipeTextGO.GetComponent<tk2dTextMesh>().GetMeshDimensionsForString(CTextDB.GetTextByEnglishKeyword(m_Corridors[m_CorridorsOrder[i]].pipeType)).x / 2.0f;
 				c++;
 			}
 		}

@@ -25,7 +25,7 @@ public class CDragHistory
 	{
 		if (Time.realtimeSinceStartup - m_LastPositionTime >= c_PositionAcceptTime)
 		{
-			m_LastPositionTime	+=	c_PositionAcceptTime;
+			m_LastPositionTime	=	Time.realtimeSinceStartup;
 
 			// When full, the oldest sample is dropped.
 			if ( m_DragHistoryCount == m_DragHistory.Length )

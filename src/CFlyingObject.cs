@@ -657,7 +657,7 @@ public class CFlyingObject
 		m_Transform.position = m_Position;
 
 		m_SetFadingOutDistance = (m_Position - m_PipeTarget).magnitude;
-		m_FadingOutPhase = 1.0f;
+		m_FadingOutPhase = 0.0f;
 	}
 	
 	public void SetFlyingObjectFalling(Vector2 velocity)
@@ -710,7 +710,8 @@ public class CFlyingObject
 	{
 		int j = 0;
 		// splitedPipeName must hold at least one token. Returns true once all pipe tokens have
-		// matched item tokens one after another. Any mismatch restarts at the first pipe token.
+		// matched item tokens one after another. A mismatch restarts at the first pipe token, which
+		// the current item token may match.
 		for (int i = 0; i < m_SplittedName.Count; ++i)
 		{
 			if(m_SplittedName[i] == splitedPipeName[j])
@@ -721,7 +722,7 @@ public class CFlyingObject
 			}
 			else
 			{
-				j = 0;
+				j = (m_SplittedName[i] == splitedPipeName[0]) ? 1 : 0;
 			}
 		}
 
@@ -841,8 +842,9 @@ public class CFlyingObject
 		
 		m_ScoreTextGO.transform.position = txtPos + Vector3.forward*90.0f;
 
-		// The trail is created on the first flying frame and destroyed in Finish or Crash.
-		if(m_Trail == null)
+		// The trail is created on the first flying frame and destroyed in Finish or Crash; a crash
+		// this frame leaves the item no longer flying.
+		if(m_Trail == null && m_ItemState == EItemState.IS_FLYING)
 		{
 			m_Trail = Object.Instantiate(m_TrailPrefab, m_Position, Quaternion.identity) as GameObject;
 			m_Trail.transform.parent = m_DragDust.transform;

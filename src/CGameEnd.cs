@@ -39,6 +39,7 @@ public class CGameEnd : MonoBehaviour
         if (m_AnimatingText)
         {
             StopCoroutine("AnimateText");
+            m_AnimatingText = false;
         }
         HideTexts();
     }

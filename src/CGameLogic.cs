@@ -4267,6 +4267,7 @@ public class CGameLogic : MonoBehaviour, IInput
 				SaveStats(false, false, true, false);
 
 				m_LevelItemsSorted = 0;
+				m_ActLevelTime = 0;
 			}
 		}
 

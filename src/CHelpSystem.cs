@@ -423,6 +423,7 @@ public class CHelpSystem : MonoBehaviour
         Vector3 dirN = dir.normalized;
 
         Vector3 startPos = m_LastPipeHelpShown.GetTargetPosForItems() - dirN * c_ItemSize;
+        startPos.z = 89.5f;
 
         Vector3 endPos1;
         Vector3 endPos2;
@@ -465,9 +466,9 @@ public class CHelpSystem : MonoBehaviour
 
                 // Visibility control.
                 item.renderer.enabled = (phase <= 1.0f);
-
-                yield return 0;
             }
+
+            yield return 0;
         }
 
         // Skipped when a new show interrupts the hide, so the icons stay active for that show.

@@ -40,7 +40,8 @@ public class CInput : MonoBehaviour
 			return;
 		}
 		
-		if (Input.touchCount > 0)
+		// Tracked slots with no touches left are cleared in ProcessTouches, with a touch-up.
+		if (Input.touchCount > 0 || m_Touch0Id.HasValue || m_Touch1Id.HasValue)
 		{
 			ProcessTouches();
 		}

@@ -45,7 +45,7 @@ public static class CLevelDefinitions
 		level = new CLevelDefinition( 2, 4.0f, "paper", "glass", string.Empty, 
 			string.Empty, string.Empty, string.Empty, string.Empty, 15, -1 );
 		level.SetBonusCoinsCount(1);
-		level.SetTrickyItems( new string[] { "137, 142" } );
+		level.SetTrickyItems( new string[] { "137", "142" } );
 		levelPack.AddLevel( level, string.Empty );
 		
 		level = new CLevelDefinition( 2, 4.0f, "outdoor", "indoor", string.Empty, 

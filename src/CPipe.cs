@@ -316,9 +316,10 @@ public class CPipe : MonoBehaviour
         transform.position = m_InvasionStartPos;
         gameObject.SetActiveRecursively(false);
 
+        // The pipe is inactive now and cannot run coroutines, so the label runs the fade.
         if (textAfterMove)
         {
-            StartCoroutine(FadeOutPipeText(c_InvasionTextFadeInTime));
+            m_PipeTextMesh.StartCoroutine(FadeOutPipeText(c_InvasionTextFadeInTime));
         }
     }
 
@@ -373,6 +374,7 @@ public class CPipe : MonoBehaviour
         // ends on the first key, which matches here because both are 1.
         float animDuration = animKeys[animKeys.Count - 1].TimeVal;
         float finishScale = animKeys[animKeys.Count - 1].ScaleVal;
+        float runStartTime = m_ScaleAnimStartTime;
 
         for (int i = 1; i < animKeys.Count; ++i)
         {
@@ -408,6 +410,12 @@ public class CPipe : MonoBehaviour
                 transform.localScale = actScale;
 
                 yield return 0;
+
+                // A later suck-in or ejection restamps the start time and takes over the axes.
+                if (m_ScaleAnimStartTime != runStartTime)
+                {
+                    yield break;
+                }
             }
         }
 

@@ -221,11 +221,11 @@ public class CPowerup : MonoBehaviour
         if(!m_DoingCountChange)
             return;
 
-        if(m_CountChangeTime < c_CountChangePeriod)
+        if(m_CountChangeTime < c_CountChangePeriod*Time.timeScale)
         {
-            // At timeScale 1 this rises 0 → 1 → 0 over c_CountChangePeriod. At the peak the
-            // counter is twice its initial scale and the icon is lifted by m_AmplitudeFactor × its
-            // initial y scale.
+            // This rises 0 → 1 → 0 over c_CountChangePeriod real seconds, as the pulse does. At
+            // the peak the counter is twice its initial scale and the icon is lifted by
+            // m_AmplitudeFactor × its initial y scale.
             float ampl = Mathf.Sin(Convert.ToSingle(Math.PI)* m_CountChangeTime/(c_CountChangePeriod*Time.timeScale));
 
             transform.localPosition = new Vector3(transform.localPosition.x, ampl * m_AmplitudeFactor* m_InitialScale.y, transform.localPosition.z);
@@ -244,7 +244,7 @@ public class CPowerup : MonoBehaviour
         if(!m_DoingQuickBuy)
             return;
 
-        if(m_QuickBuyTime < c_CountChangePeriod)
+        if(m_QuickBuyTime < c_CountChangePeriod*Time.timeScale)
         {
             // Same bounce as a count change.
             float ampl = Mathf.Sin(Convert.ToSingle(Math.PI)* m_QuickBuyTime/(c_CountChangePeriod*Time.timeScale));

@@ -306,17 +306,18 @@ public class CPowerups : MonoBehaviour
     {
         System.Collections.Generic.List<GameObject> activeBottles = new System.Collections.Generic.List<GameObject>();
 
-        if ((CStore.GetPwrRepairCount() > 0) && (CGameSettings.GameMode != EGameMode.FAST))
+        // The bottles InvadePowerups shows again, kept or forced ones included.
+        if (m_RepairBottleVisible)
             activeBottles.Add(m_PowerupRepairBottle);
         
-        if (CStore.GetPwrMagicScrapCount() > 0)
+        if (m_MagicScrapBottleVisible)
             activeBottles.Add(m_PowerupMagicScrapBottle);
 
-        if (CStore.GetPwrTimeWarpCount() > 0)
+        if (m_TimewarpBottleVisible)
             activeBottles.Add(m_PowerupTimeWarpBottle);
 
         // Uses the same layout as SetupPowerupBottles. Three bottles start at 300, then each step
-        // subtracts 300. Repair is left out in FAST mode.
+        // subtracts 300.
         float xPos = (activeBottles.Count - 1) * 150;
 
         foreach (GameObject bottle in activeBottles)

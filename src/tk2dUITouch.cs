@@ -5,7 +5,7 @@ using UnityEngine;
 /// pointer.
 /// </summary>
 public struct tk2dUITouch {
-	public tk2dUITouch(TouchPhase _phase, int _fingerId, Vector2 _position, Vector2 _deltaPosition, float _deltaTime) {
+	public tk2dUITouch(TouchPhase _phase, int _fingerId, Vector2 _position, Vector2 _deltaPosition, float _deltaTime) : this() {
 		this.phase = _phase;
 		this.fingerId = _fingerId;
 		this.position = _position;
@@ -13,7 +13,7 @@ public struct tk2dUITouch {
 		this.deltaTime = _deltaTime;
 	}
 
-	public tk2dUITouch(Touch touch) {
+	public tk2dUITouch(Touch touch) : this() {
 		this.phase = touch.phase;
 		this.fingerId = touch.fingerId;
 		this.position = touch.position;

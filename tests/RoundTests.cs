@@ -47,7 +47,8 @@ public class RoundTests
 	[Fact]
 	public void TwoCrashesBringFightForLifeAndTheThirdEndsTheRound()
 	{
-		using (HostSession h = new HostSession(NoTutorials + Level2))
+		// The fifth level of "2 tubes" awards its achievement only when it is finished.
+		using (HostSession h = new HostSession(NoTutorials + "string\tClassic_ActLevelPack\t2 tubes\nint\tClassic_ActLevel\t5\n"))
 		{
 			StartClassic(h);
 			h.Play(10, true, 2);
@@ -61,6 +62,8 @@ public class RoundTests
 			Assert.Contains("buttons: ", screen);
 			Assert.Contains("ReplayButton", screen);
 			Assert.DoesNotContain("ResumeButton", screen);
+			h.Send("tap QuitButton", "wait 3", "tap GameCenterButton", "wait 0.5");
+			Assert.DoesNotContain("achievement.baby", h.Show());
 			Assert.Equal(3, Pref(h.Quit(), "Classic_ShieldHits"));
 		}
 	}
@@ -68,7 +71,7 @@ public class RoundTests
 	[Fact]
 	public void FastRunSaveMeRepairsForCoinsAndSkipEndsTheRun()
 	{
-		using (HostSession h = new HostSession(NoTutorials + "int\tCoinsCount\t2500\n"))
+		using (HostSession h = new HostSession(NoTutorials + "int\tCoinsCount\t7500\n"))
 		{
 			h.Send("wait 1", "drag 500,480 200,480 0.3", "wait 2", "tap PlayButton_Fast", "wait 4", "tap 320,480", "wait 1");
 			h.Play(10, true, 1);
@@ -77,12 +80,19 @@ public class RoundTests
 			h.Send("tap SaveMeBottle", "wait 0.5");
 			Assert.Contains("text item_score", h.Play(3, false, 1));
 			h.Play(10, true, 1);
-			h.Send("wait 1", "tap SaveMeSkip", "wait 12", "tap QuitButton", "wait 3");
+			h.Send("wait 1", "tap SaveMeSkip", "wait 12");
+			h.Show();
+			string time = Regex.Match(System.IO.File.ReadAllText(h.Prefs), "Fast_TimeSpent\t.+").Value;
+			Assert.NotEqual("", time);
+			// The skip button belongs to classic rounds; in a fast run it is hidden and untouchable.
+			h.Send("tap SkipRoundButton", "wait 1", "tap QuitButton", "wait 3");
 			Assert.Contains("camera: MenuCamera", h.Show());
 			string prefs = h.Quit();
 			Assert.Equal(2, Pref(prefs, "Fast_ShieldHits"));
+			// The run's time is counted once, at its end.
+			Assert.Contains(time + "\n", prefs);
 			// 2000 coins paid for the repair; the run's own coins come on top.
-			Assert.Equal(500 + Pref(prefs, "Fast_TotalScore"), Pref(prefs, "CoinsCount"));
+			Assert.Equal(5500 + Pref(prefs, "Fast_TotalScore"), Pref(prefs, "CoinsCount"));
 		}
 	}
 

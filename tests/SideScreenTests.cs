@@ -84,7 +84,11 @@ public class SideScreenTests
 			Assert.Contains("text credits_programming: Programação", screen);
 			h.Send("tap 480,320", "wait 1", "drag splachovadlo 480,60 0.3", "wait 1");
 			Assert.Contains("Alert: Reset - Reiniciar todo o progresso? [Reiniciar] [Cancelar]", h.Show());
-			h.Send("alert Reiniciar", "wait 1", "drag 480,100 480,500 0.3", "wait 1.5", "tap QuitButton", "wait 3", "tap GameCenterButton", "wait 0.5");
+			// The finger lifted while the alert held the input does not stay pressed: the flush can
+			// be pulled again.
+			h.Send("alert Reiniciar", "wait 1", "drag splachovadlo 480,60 0.3", "wait 1");
+			Assert.Contains("Alert: Reset", h.Show());
+			h.Send("alert Cancelar", "wait 1", "drag 480,100 480,500 0.3", "wait 1.5", "tap QuitButton", "wait 3", "tap GameCenterButton", "wait 0.5");
 			Assert.Contains("Game Center achievements: none", h.Show());
 			string prefs = h.Quit();
 			Assert.Equal(0, RoundTests.Pref(prefs, "Music On"));

@@ -277,9 +277,10 @@ public class CCamera
 				return;
 		}
 
+		// No move ends here, so no enter sound is left pending for a later snap back.
 		if (m_ActualScreen != newScreen)
 		{
-			m_ChangingScreen = true;
+			m_ChangingScreen = false;
 			m_GameLogic.ChangeScreen(m_ActualScreen, newScreen);
 			m_ActualScreen = newScreen;
 		}

@@ -420,8 +420,8 @@ public class CCargoScreen : MonoBehaviour
         // stop short of factor 1.
         m_ParalaxMiddleLayer.position = m_ParalaxMiddleLayerFinalPos;
         m_ParalaxFrontLayer.position = m_ParalaxFrontLayerFinalPos;
-        // Clearing the flag hands the layers back to camera-driven ParalaxUpdate.
-        m_ParalaxMovedIn = false;
+        // The flag stays set while the screen is shown; ExitScreen hands the layers back to
+        // camera-driven ParalaxUpdate.
     }
 
     #endregion

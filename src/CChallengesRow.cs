@@ -123,6 +123,8 @@ public class CChallengesRow : MonoBehaviour
 			// DestroyTexture.
 			m_IsTextureLoaded	=	true;
 		}
+
+		www.Dispose();
 	}
 	
 	public void DestroyTexture()

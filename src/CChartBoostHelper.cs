@@ -3,7 +3,8 @@ using UnityEngine;
 public class CChartBoostHelper : MonoBehaviour
 {
     /// <summary>
-    /// A show request is pending. A freshly cached ad is shown at once instead of being kept.
+    /// A show request is pending. A freshly cached ad is shown at once instead of being kept, and
+    /// the request is then served.
     /// </summary>
     bool m_ShowInterstitial = false;
     bool m_Cached = false;
@@ -37,6 +38,7 @@ public class CChartBoostHelper : MonoBehaviour
         {
             // A cached ad is used once.
             m_Cached = false;
+            m_ShowInterstitial = false;
             CPlatform.ShowChartBoostInterstitial("Default");
         }
 	}
@@ -50,6 +52,7 @@ public class CChartBoostHelper : MonoBehaviour
     {
         if (m_ShowInterstitial)
         {
+            m_ShowInterstitial = false;
             CPlatform.ShowChartBoostInterstitial("Default");
         }
         else

@@ -131,6 +131,11 @@ public class CGameCenterHelper : MonoBehaviour
                 {
                     m_CachedProfilePhotoPaths.Add(identifier, pathUrl);
                 }
+
+                if (e_ProfilePhotoLoaded != null)
+                {
+                    e_ProfilePhotoLoaded(this, System.EventArgs.Empty);
+                }
             }
         }      
     }
@@ -170,6 +175,11 @@ public class CGameCenterHelper : MonoBehaviour
     private void GameCenterRetrieveScoresFailed(string msg)
     {
         Debug.Log("GameCenterRetrieveScoresFailed: " + msg);
+        // Listeners are not left waiting when the scores cannot be had.
+        if (e_ScoresRetrievedEvent != null)
+        {
+            e_ScoresRetrievedEvent(this, System.EventArgs.Empty);
+        }
     }
     
     private void GetAchievementsFailed(string text)
@@ -212,11 +222,12 @@ public class GameCenterPlayerData
 
     public bool TryAssignProfilePhoto(string path)
     {
-        // Directory and extension are ignored, e.g. "/tmp/G123.png" compares as "G123".
+        // Directory and extension are ignored, e.g. "/tmp/G123.png" compares as "G123". The path is
+        // kept as a file URL, the form the cache holds and WWW loads.
         string filename = System.IO.Path.GetFileNameWithoutExtension(path);
         if (filename == ExpectedFilename)
         {
-            this.ProfilePhotoPath = path;
+            this.ProfilePhotoPath = "file://" + path;
             return true;
         }
         return false;

@@ -297,10 +297,12 @@ public class CMain : MonoBehaviour, IInput
                 break;
                 
             // Release without a swipe. If already on an indent, stop there. Otherwise head for the
-            // nearer indent at stop speed; a tie goes RIGHT.
+            // nearer indent at stop speed; a tie goes RIGHT. The active indent follows once the
+            // chosen direction's branch runs.
             case ERotateDirection.NONE:
-                float distanceTo1 = m_MovingEllipse.GetDistanceToNextIndent(ref newIndent);
-                float distanceTo2 = m_MovingEllipse.GetDistanceToPrevIndent(ref newIndent);
+                int nearestIndent = newIndent;
+                float distanceTo1 = m_MovingEllipse.GetDistanceToNextIndent(ref nearestIndent);
+                float distanceTo2 = m_MovingEllipse.GetDistanceToPrevIndent(ref nearestIndent);
                 
                 if (distanceTo1 == 0)
                 {
@@ -429,9 +431,10 @@ public class CMain : MonoBehaviour, IInput
         GameObject touchedGO = GetTouchedGO(pos);
         
 		// A button stays pressed only while the finger is over it.
-		m_PlayClasicSprite.spriteId = (touchedGO == m_PlayClasicSprite.gameObject) ? m_PlayButtonOverSpriteId : m_PlayButtonSpriteId;
-        m_PlayFastSprite.spriteId = (touchedGO == m_PlayFastSprite.gameObject) ? m_PlayButtonOverSpriteId : m_PlayButtonSpriteId;
-		m_PlayYoursSprite.spriteId = (touchedGO == m_PlayYoursSprite.gameObject) ? m_PlayButtonOverSpriteId : m_PlayButtonSpriteId;
+		// As on touch-down, only the front container's play button shows pressed.
+		m_PlayClasicSprite.spriteId = (touchedGO == m_PlayClasicSprite.gameObject && m_MovingEllipse.GetActIndent() == 0) ? m_PlayButtonOverSpriteId : m_PlayButtonSpriteId;
+        m_PlayFastSprite.spriteId = (touchedGO == m_PlayFastSprite.gameObject && m_MovingEllipse.GetActIndent() == 1) ? m_PlayButtonOverSpriteId : m_PlayButtonSpriteId;
+		m_PlayYoursSprite.spriteId = (touchedGO == m_PlayYoursSprite.gameObject && m_MovingEllipse.GetActIndent() == 2) ? m_PlayButtonOverSpriteId : m_PlayButtonSpriteId;
         
 		m_GameCenterSprite.spriteId = (touchedGO != null && touchedGO == m_GameCenterSprite.gameObject) ? m_GameCenterOverSpriteId : m_GameCenterSpriteId;
 

@@ -65,8 +65,9 @@ public class CMenuLogic : MonoBehaviour {
 
 	    pos.Set(0.0f, (float)6, 1.0f);
 	    pos = camera.WorldToScreenPoint(pos);
-	    // Only the y of this rect is read, by the obstacles toggle in OnGUI.
-	    m_CheckboxRect.Set(pos.x / m_ScreenScale, pos.y / m_ScreenScale, 30.0f, 30.0f);		
+	    // Only the y of this rect is read, by the obstacles toggle in OnGUI. Screen y counts from
+	    // the bottom and GUI y from the top.
+	    m_CheckboxRect.Set(pos.x / m_ScreenScale, (camera.pixelHeight - pos.y) / m_ScreenScale, 30.0f, 30.0f);		
 
         m_LabelStyle.alignment = TextAnchor.UpperLeft;
         m_LabelStyle.normal.textColor = Color.red;

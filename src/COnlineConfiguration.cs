@@ -15,7 +15,7 @@ public class COnlineConfiguration : MonoBehaviour {
 	private bool m_StoreCoinPacks = false;
 	private bool m_UnlockWall = false;
 
-	private char[] m_Separators = new char[]{' ', '\n'};
+	private char[] m_Separators = new char[]{' ', '\t', '\r', '\n'};
 	private System.DateTime m_LastDownloadTime = new System.DateTime(1900, 1, 1);
 	
 	void Awake() {
@@ -41,8 +41,8 @@ public class COnlineConfiguration : MonoBehaviour {
 		yield return www;
 		
 		if (string.IsNullOrEmpty(www.error)) {
-			// Switches are whitespace- or newline-separated words. A word that is absent turns its
-			// switch off.
+			// Switches are words separated by spaces, tabs or line ends (LF or CRLF). A word that
+			// is absent turns its switch off.
 			List<string> configurationKeys = (www.text != null ? 
 				new List<string>(www.text.Split(m_Separators, System.StringSplitOptions.RemoveEmptyEntries)) : 
 				new List<string>());

@@ -119,9 +119,15 @@ public class CSponsorPayHelper : MonoBehaviour
 	private List<ERewarderVideoType> GetRandomSorted(List<ERewarderVideoType> rewardedVideoTypes)
 	{
 		List<ERewarderVideoType> sorted = new List<ERewarderVideoType>(rewardedVideoTypes);
-		// A random comparer shuffles the copy, so the network tried first changes from call to
-		// call. The caller's list is left unchanged.
-		sorted.Sort((i1, i2) => Random.Range(-1, 2));
+		// A Fisher-Yates shuffle of the copy, so the network tried first changes from call to call,
+		// each order equally likely. The caller's list is left unchanged.
+		for (int i = sorted.Count - 1; i > 0; i--)
+		{
+			int j = Random.Range(0, i + 1);
+			ERewarderVideoType swapped = sorted[i];
+			sorted[i] = sorted[j];
+			sorted[j] = swapped;
+		}
 		return sorted;
 	}
 	

@@ -229,6 +229,7 @@ public class CStoreScreen : MonoBehaviour
 		{
 			LightFlashingUpdate();
 			UpdateValveRotation();
+			StoreAcceptOscUpdate();
 		}
 	}
 
@@ -1083,12 +1084,16 @@ public class CStoreScreen : MonoBehaviour
 		if(CPlatform.CanPay == false)
 		{
 			CPlatform.ShowErrorDialog("Error", "Purchase is not allowed.");
+			ResetButtonOvers();
+			StartButtonFlash();
 		}
 		else
 		{
 			if(CPlatform.products == null)
 			{
 				CPlatform.ShowErrorDialog("Error", "Receiving products.");
+				ResetButtonOvers();
+				StartButtonFlash();
 			}
 			else
 			{

@@ -31,9 +31,9 @@ public static class CTextFormating {
   }
 
   public static string FloatToTime(float val) {
-    // Drops fractional seconds, so 75.5 gives "00:01:15".
+    // Drops fractional seconds, so 75.5 gives "00:01:15"; a day or more keeps its "d." prefix.
     string s = TimeSpan.FromSeconds( val ).ToString();
-    int i = s.IndexOf('.');
+    int i = s.IndexOf('.', s.LastIndexOf(':'));
     if ( i != -1 ) {
       s = s.Substring( 0, i );
     }

@@ -102,7 +102,7 @@ public class CUnlockScreen : MonoBehaviour
 	{
 		// On iPhone builds the background is stretched to the zoom-out camera width relative to
 		// the 2428-unit art; elsewhere a fixed 0.9475 is used. For example, a zoom-out width of
-		// 2720 gives 2720 / 2428 ≈ 1.1203, the value Hide restores on IsIPhone5.
+		// 2720 gives 2720 / 2428 ≈ 1.1203. Hide restores the same scale.
 		float sizeX = (CCamera.IsIPhone5() || Application.platform == RuntimePlatform.IPhonePlayer) ? 
 						m_Camera.GetZoomOutCameraSize().x / 2428f : 0.9475f;
 						
@@ -166,10 +166,10 @@ public class CUnlockScreen : MonoBehaviour
 				itemText.SetActiveRecursively(showItemTexts);
 			m_ItemsImage.SetActiveRecursively(!showItemTexts);
 			
-			// The count cycles 4, 5, 6, 7 on the items period, not the bins period. For example,
-			// currTime / period = 5 gives 4 + 5 % 4 = 5. Pipes4 stays on from SetVisibility, and 7
-			// turns on both Pipes5 and Pipes6.
-			int binCount = 4 + (((int)(currTime / m_ItemsAnimationPeriod)) % 4);
+			// The count cycles 4, 5, 6, 7 on the bins period. For example, currTime / period = 5
+			// gives 4 + 5 % 4 = 5. Pipes4 stays on from SetVisibility, and 7 turns on both Pipes5
+			// and Pipes6.
+			int binCount = 4 + (((int)(currTime / m_BinsAnimationPeriod)) % 4);
 			// The text is rewritten and committed only when the count changes, not on every frame.
 			if (m_BinCountText.text == binCount.ToString() == false)
 			{
@@ -268,7 +268,6 @@ public class CUnlockScreen : MonoBehaviour
 			// Staraight away show the stuff!
 			SetVisibility(true);
 			ChangeState(EState.VISIBLE);
-			yield break;
 		}
 		else
 		{	
@@ -361,8 +360,8 @@ public class CUnlockScreen : MonoBehaviour
 		m_Fence.renderer.material.color = Color.white;
 		
 		m_Background.transform.localScale =
-						CCamera.IsIPhone5() ?
-						new Vector3(1.1202636f, 1, 1) :
+						(CCamera.IsIPhone5() || Application.platform == RuntimePlatform.IPhonePlayer) ?
+						new Vector3(m_Camera.GetZoomOutCameraSize().x / 2428f, 1, 1) :
 						new Vector3(0.9475f, 1, 1);
 						
 		SetVisibility(false);

@@ -93,7 +93,7 @@ public class ServiceTests
 	[Fact]
 	public void AdsFollowTheConfiguredFrequenciesAndTheRoundGoesOn()
 	{
-		using (HostRun.ConfigServer server = HostRun.ConfigServer.With("tapjoy_interstitials tapjoy_banners", "2 1 2"))
+		using (HostRun.ConfigServer server = HostRun.ConfigServer.With("tapjoy_interstitials\ttapjoy_banners\r\n", "2 1 2"))
 		using (HostSession h = new HostSession(RoundTests.NoTutorials, "--config-server", server.Url))
 		{
 			RoundTests.StartClassic(h);

@@ -526,6 +526,11 @@ namespace UnityEngine
 			get { return m_Bytes == null ? null : new Texture2D(1, 1) { name = url }; }
 		}
 
+		/// <summary>
+		/// Releases the downloaded data.
+		/// </summary>
+		public void Dispose() { m_Bytes = null; }
+
 		public WWW(string url)
 		{
 			this.url = url;

@@ -32,7 +32,8 @@ public class CBlinker : MonoBehaviour {
 		// half and falls back. Period 2 at time 2.5 gives phase 0.25 and alpha 0.5.
 		float phase = (m_ProgressTime - periodCount * m_Period) / m_Period;
 
-		if (m_StopAfterFadeout && phase > m_PhaseDuringStop) {
+		// A stop without instant finishes the period: the phase wraps below the one at the stop.
+		if (m_StopAfterFadeout && phase < m_PhaseDuringStop) {
 			Stop(true);
 			return;
 		}
@@ -53,7 +54,9 @@ public class CBlinker : MonoBehaviour {
 		m_InProgress = true;
 		m_ProgressTime = 0.0f;
 		m_Paused = false;
+		m_OneShot = false;
 		gameObject.active = true;
+		gameObject.renderer.enabled = true;
 		Color color = renderer.material.color;
 		color.a = 0.0f;
 		renderer.material.color = color;
@@ -75,8 +78,8 @@ public class CBlinker : MonoBehaviour {
 	public void PlayOneShot() {
 		if (m_InProgress)
 			return;
-		m_OneShot = true;
 		Play();
+		m_OneShot = true;
 	}
 
 	public void Pause(bool state) {

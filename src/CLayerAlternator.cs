@@ -21,13 +21,11 @@ public class CLayerAlternator : MonoBehaviour
 
 	void Update()
 	{
-		m_SecondLayerTime += Time.deltaTime;
-
 		if (m_ShowMainLayer)
 		{
 			// After a switch back to main, the second layer keeps fading in until it has been up
-			// for m_SecondLayerMinTime, counted from ChangeLayer(false).
-			if (m_SecondLayerTime >= m_SecondLayerMinTime)
+			// for m_SecondLayerMinTime, counted from ChangeLayer(false), which stamps the time.
+			if (Time.time - m_SecondLayerTime >= m_SecondLayerMinTime)
 			{
 				m_State = Mathf.Clamp01(m_State - (Time.deltaTime / m_SwitchTime));
 			}
@@ -82,7 +80,7 @@ public class CLayerAlternator : MonoBehaviour
 		m_ShowMainLayer = mainLayer;
 		if (!mainLayer)
 		{
-			m_SecondLayerTime = 0.0f;
+			m_SecondLayerTime = Time.time;
 		}
 	}
 

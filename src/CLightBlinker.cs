@@ -34,7 +34,7 @@ public class CLightBlinker : MonoBehaviour {
 
 		// Keeps only the fractional part, so the phase stays in [0, 1) across cycles.
 		phase -= Mathf.FloorToInt(phase);
-		if (m_StopAfterFadeout && phase > m_PhaseDuringStop)
+		if (m_StopAfterFadeout && phase < m_PhaseDuringStop)
 		{
 			Stop(true);
 			return;
@@ -73,8 +73,8 @@ public class CLightBlinker : MonoBehaviour {
 			return;
 		}
 
-		// A non-instant stop keeps running until Update sees the phase move past the phase
-		// recorded here.
+		// A non-instant stop keeps running to the end of the period, until Update sees the phase
+		// wrap below the phase recorded here.
 		m_StopAfterFadeout = true;
 		m_Paused = false;
 

@@ -95,6 +95,7 @@ public class CMusic : MonoBehaviour {
             if (!m_MusicOff)
                 m_ActGameplayMusicAudio.audio.Play();
             m_GamePauseTrack.audio.Stop();
+            m_GamePauseCargoTrack.audio.Stop();
         }
 
 	    // While true, FixedUpdate does not advance a paused track to its loop part.
@@ -122,9 +123,8 @@ public class CMusic : MonoBehaviour {
 
     public void RoundEndMusic(bool state)
     {
-        // With music off this returns before stopping too, so a playing round-end track keeps
-        // playing.
-        if (m_MusicOff)
+        // With music off nothing starts, but a playing round-end track is still stopped.
+        if (m_MusicOff && state)
             return;
 
         if (state)

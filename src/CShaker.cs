@@ -79,7 +79,7 @@ public class CShaker : MonoBehaviour
         // to where they were.
         Vector3 prevPos = new Vector3((int)m_Shake.x, (int)m_Shake.y, 0.0f);
 
-        if (Camera.main != null)
+        if (m_Camera != null)
         {
             m_Camera.m_OrthoSizeChange -= m_Shake.z;
             foreach (GameObject go in AffectedObjects)
@@ -100,7 +100,7 @@ public class CShaker : MonoBehaviour
         if (!m_Stopping && m_CurrentFade < 1.0f)
         {
             // With FadeIn at 0, full strength is reached in one frame.
-            m_CurrentFade += Mathf.Clamp01(FadeIn == 0.0f ? 1.0f : Time.deltaTime / FadeIn);
+            m_CurrentFade = Mathf.Clamp01(m_CurrentFade + (FadeIn == 0.0f ? 1.0f : Time.deltaTime / FadeIn));
         }
 
         if (m_Stopping)
@@ -161,15 +161,17 @@ public class CShaker : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts shaking.
+	/// Starts shaking, continuous until Stop. A shake already running is undone first.
 	/// </summary>
     public void Start()
     {
+        OnDisable();
         enabled = true;
         m_ActTime = 0;
         m_Shake = Vector2.zero;
         m_CurrentFade = 0;
         m_Stopping = false;
+        m_OneShot = false;
     }
 
 	/// <summary>
@@ -185,8 +187,8 @@ public class CShaker : MonoBehaviour
 	/// </summary>
     public void OneShot()
     {
-        m_OneShot = true;
         Start();
+        m_OneShot = true;
     }
 
 	/// <summary>

@@ -75,6 +75,8 @@ public class CSpriteAnim : MonoBehaviour
 	{
 		m_InProgress = true;
 		m_AnimStartTime = Time.time;
+		// No frame counts as shown, so Update assigns the first one.
+		m_LastFrame = -1;
 		
 		int count;
 		

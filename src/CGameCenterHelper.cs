@@ -120,7 +120,7 @@ public class CGameCenterHelper : MonoBehaviour
         {
             if (pair.Value.TryAssignProfilePhoto(path))
             {
-                string pathUrl = "file://" + path;
+                string pathUrl = pair.Value.ProfilePhotoPath;
                 string identifier = pair.Value.Player.playerId;
 
                 if (m_CachedProfilePhotoPaths.ContainsKey(identifier))

@@ -32,8 +32,9 @@ public class CBlinker : MonoBehaviour {
 		// half and falls back. Period 2 at time 2.5 gives phase 0.25 and alpha 0.5.
 		float phase = (m_ProgressTime - periodCount * m_Period) / m_Period;
 
-		// A stop without instant finishes the period: the phase wraps below the one at the stop.
-		if (m_StopAfterFadeout && phase < m_PhaseDuringStop) {
+		// A stop without instant finishes the period: the phase wraps below the one at the stop. A
+		// stop at phase 0 is already dark and ends at once.
+		if (m_StopAfterFadeout && (phase < m_PhaseDuringStop || m_PhaseDuringStop == 0.0f)) {
 			Stop(true);
 			return;
 		}

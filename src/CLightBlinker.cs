@@ -34,7 +34,7 @@ public class CLightBlinker : MonoBehaviour {
 
 		// Keeps only the fractional part, so the phase stays in [0, 1) across cycles.
 		phase -= Mathf.FloorToInt(phase);
-		if (m_StopAfterFadeout && phase < m_PhaseDuringStop)
+		if (m_StopAfterFadeout && (phase < m_PhaseDuringStop || m_PhaseDuringStop == 0.0f))
 		{
 			Stop(true);
 			return;
@@ -74,7 +74,7 @@ public class CLightBlinker : MonoBehaviour {
 		}
 
 		// A non-instant stop keeps running to the end of the period, until Update sees the phase
-		// wrap below the phase recorded here.
+		// wrap below the phase recorded here. A stop at phase 0 is already dark and ends at once.
 		m_StopAfterFadeout = true;
 		m_Paused = false;
 

@@ -69,9 +69,6 @@ public class CBulletTime : MonoBehaviour
 		float height = m_Camera.GetBaseCameraSize().y;
 		float halfHeight = height / 2f;
 		float halfWidth = height * m_Camera.camera.aspect / 2f;
-		// This equals halfHeight as written. For height 10 and aspect 1.5, halfWidth is 7.5 and
-		// both vertical offsets are 5.
-		float quaterHeight = height / 2f;
 
 		m_SourcePosition = new CCameraPosition();
 		m_SourcePosition.Position = new Vector3( 0f, 0f, depth );
@@ -88,23 +85,23 @@ public class CBulletTime : MonoBehaviour
 		m_CameraPositions.Last().OrthoSize = halfHeight;
 		
 		m_CameraPositions.Add( new CCameraPosition() );
-		m_CameraPositions.Last().Position = new Vector3( 0f, quaterHeight, depth );
+		m_CameraPositions.Last().Position = new Vector3( 0f, halfHeight, depth );
 		m_CameraPositions.Last().OrthoSize = halfHeight;
 		
 		m_CameraPositions.Add( new CCameraPosition() );
-		m_CameraPositions.Last().Position = new Vector3( halfWidth, -quaterHeight, depth );
+		m_CameraPositions.Last().Position = new Vector3( halfWidth, -halfHeight, depth );
 		m_CameraPositions.Last().OrthoSize = halfHeight;
 		
 		m_CameraPositions.Add( new CCameraPosition() );
-		m_CameraPositions.Last().Position = new Vector3( halfWidth, quaterHeight, depth );
+		m_CameraPositions.Last().Position = new Vector3( halfWidth, halfHeight, depth );
 		m_CameraPositions.Last().OrthoSize = halfHeight;
 		
 		m_CameraPositions.Add( new CCameraPosition() );
-		m_CameraPositions.Last().Position = new Vector3( -halfWidth, -quaterHeight, depth );
+		m_CameraPositions.Last().Position = new Vector3( -halfWidth, -halfHeight, depth );
 		m_CameraPositions.Last().OrthoSize = halfHeight;
 		
 		m_CameraPositions.Add( new CCameraPosition() );
-		m_CameraPositions.Last().Position = new Vector3( -halfWidth, quaterHeight, depth );
+		m_CameraPositions.Last().Position = new Vector3( -halfWidth, halfHeight, depth );
 		m_CameraPositions.Last().OrthoSize = halfHeight;
 
 		m_FinalMoveTextComponent = m_FinalMoveText.GetComponent< tk2dTextMesh >();
@@ -208,7 +205,7 @@ public class CBulletTime : MonoBehaviour
 		}
 		// This fires once per StartBulletTime, which resets the flag. m_InfoText is unset before
 		// that, but the phase stays 0 until then.
-		if ( !m_InfoTextVisible && !m_InfoTextVisible && m_Phase > m_TextPhase )
+		if ( !m_InfoTextVisible && m_Phase > m_TextPhase )
 		{
 			m_InfoTextVisible = true;
 			m_InfoText.SetActiveRecursively( true );

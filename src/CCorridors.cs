@@ -490,10 +490,10 @@ public partial class CCorridors : MonoBehaviour {
 		movingText.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
 
-	const float m_BaseWidth = 512.0f;
-	const float m_BaseBgTextWidthAddition = 100.0f;
-	const float m_BaseBgTextHeight = 128.0f;
-	const float m_BgTextUnderShift = 0.15f;
+	const float c_BaseWidth = 512.0f;
+	const float c_BaseBgTextWidthAddition = 100.0f;
+	const float c_BaseBgTextHeight = 128.0f;
+	const float c_BgTextUnderShift = 0.15f;
 	/// <summary>
 	/// pipeType here is the displayed, already translated string. The background is fitted to the
 	/// committed text bounds, so Commit must come before GetBounds.
@@ -505,11 +505,11 @@ public partial class CCorridors : MonoBehaviour {
 		tm.Commit();
 		Bounds b = tm.GetBounds(true);
 		Transform bgt = tm.transform.FindChild("text_bg");
-		bgt.transform.localPosition = new Vector3(b.center.x, b.center.y - m_BgTextUnderShift * b.size.y, 0.1f);
+		bgt.transform.localPosition = new Vector3(b.center.x, b.center.y - c_BgTextUnderShift * b.size.y, 0.1f);
 		// Background width is (text width + 100) / 512 times the default scale, and height is text
 		// height / 128. Example: a 300x64 text at default scale 1 gives 0.78125 x 0.5. The
 		// background is also moved down by 15% of the height (9.6 for 64).
-		bgt.GetComponent<tk2dSprite>().scale = new Vector3((b.size.x + m_BaseBgTextWidthAddition) / m_BaseWidth * corridor.defaultTextBgScale.x, b.size.y / m_BaseBgTextHeight * corridor.defaultTextBgScale.y, corridor.defaultTextBgScale.z);
+		bgt.GetComponent<tk2dSprite>().scale = new Vector3((b.size.x + c_BaseBgTextWidthAddition) / c_BaseWidth * corridor.defaultTextBgScale.x, b.size.y / c_BaseBgTextHeight * corridor.defaultTextBgScale.y, corridor.defaultTextBgScale.z);
 	}
 
 	// used to swap pipe types

@@ -53,8 +53,7 @@ public class CDragHistory
 
 			if ( swipeVector.sqrMagnitude > c_MinSwipeSize * c_MinSwipeSize )
 			{
-				int corr = corridors.GetCorridorByVector(swipeVector);
-				return corr;
+				return corridors.GetCorridorByVector(swipeVector);
 			}
 		}
 		return -1;

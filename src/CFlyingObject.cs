@@ -15,7 +15,7 @@ public class CFlyingObject
 		IS_FINISHED
 	}
 
-	private const float m_BonusAroundTime = 1f;
+	private const float c_BonusAroundTime = 1f;
 
 	private const float c_PosZ = 55f;
 	private const float c_PosZToPipe = 89.5f;
@@ -180,10 +180,10 @@ public class CFlyingObject
 		float dt = Time.time - m_NewStateTime;
 		float dtNormalized = dt / m_FlyingTime;
 		
-		// One full orbit per m_BonusAroundTime (1 s). The icon and the text are placed on opposite
+		// One full orbit per c_BonusAroundTime (1 s). The icon and the text are placed on opposite
 		// sides of the item.
-		float sinEx = Mathf.Sin((2.0f*Mathf.PI) * m_BonusTimeProgress / m_BonusAroundTime);
-		float cosEx = Mathf.Cos((2.0f*Mathf.PI) * m_BonusTimeProgress / m_BonusAroundTime);
+		float sinEx = Mathf.Sin((2.0f*Mathf.PI) * m_BonusTimeProgress / c_BonusAroundTime);
+		float cosEx = Mathf.Cos((2.0f*Mathf.PI) * m_BonusTimeProgress / c_BonusAroundTime);
 		
 		// The icon is a child of the item, so dividing by the parent scale cancels it. While the
 		// transform matches m_Scale, the icon is half the item's size in world space and pulses
@@ -198,7 +198,7 @@ public class CFlyingObject
 		m_BonusTextGO.transform.localScale = new Vector3(scale,scale,1.0f);
 		
 		Vector3 pos = m_Position;
-		Vector3 animPos = new Vector3(c_ItemFlyingShakePeriodX * m_Scale.x * cosEx, -20.0f * m_Scale.x / 100.0f * sinEx, 1.0f * sinEx);
+		Vector3 animPos = new Vector3(0.8f * m_Scale.x * cosEx, -20.0f * m_Scale.x / 100.0f * sinEx, 1.0f * sinEx);
 		
 		m_BonusIconGO.transform.position = pos + animPos;
 		m_BonusTextGO.transform.position = pos - animPos;
@@ -270,11 +270,11 @@ public class CFlyingObject
 		
 		if(state)
 		{
-			(m_BonusIconGO.GetComponent<CSpriteAnim>()).StartAnim(false);
+			m_BonusIconGO.GetComponent<CSpriteAnim>().StartAnim(false);
 		}
 		else
 		{
-			(m_BonusIconGO.GetComponent<CSpriteAnim>()).StopAnim();
+			m_BonusIconGO.GetComponent<CSpriteAnim>().StopAnim();
 		}
 	}
 
@@ -429,7 +429,7 @@ public class CFlyingObject
 		
 		//reset flying obj
 		m_Position.Set(0.0f, 0.0f, 35f);
-		m_Scale.Set(50.0f, 50.0f, 50.0f);
+		m_Scale.Set(CGameSettings.c_FlyingObjectMinSize, CGameSettings.c_FlyingObjectMinSize, CGameSettings.c_FlyingObjectMinSize);
 		
 		m_Transform.position = m_Position;
 		m_Transform.localScale = m_Scale;
@@ -510,7 +510,7 @@ public class CFlyingObject
 		{
 		case EBonusTypes.BT_COINS:
 			m_BonusIconSprite.scale = m_BonusIconBaseSize;
-			(m_BonusIconGO.GetComponent<CSpriteAnim>()).StartAnim(false);
+			m_BonusIconGO.GetComponent<CSpriteAnim>().StartAnim(false);
 			
 			float val = Random.value;
 			
@@ -755,7 +755,7 @@ public class CFlyingObject
 		if(CGameSettings.GameMode == EGameMode.KIDS || dt < m_FlyingTime)
 		{
 			// Grows linearly from 50 at launch to 512 at crash time, so halfway it is 281.
-			float scale = 50.0f + 462.0f * time;
+			float scale = CGameSettings.c_FlyingObjectMinSize + (CGameSettings.c_FlyingObjectMaxSize - CGameSettings.c_FlyingObjectMinSize) * time;
 			
 			// Fires once past 1/28 of the flying time. DoSplit clears m_Split, so later frames
 			// skip this.
@@ -822,7 +822,7 @@ public class CFlyingObject
 		else
 		{
 			m_ItemScore = 0;
-			m_Scale.Set(512f, 512f, 512f);
+			m_Scale.Set(CGameSettings.c_FlyingObjectMaxSize, CGameSettings.c_FlyingObjectMaxSize, CGameSettings.c_FlyingObjectMaxSize);
 			Crash();
 		}
 		
@@ -831,7 +831,7 @@ public class CFlyingObject
 		
 		if(!m_PauseFlying)
 		{
-			m_Transform.RotateAround(Vector3.zero, Vector3.forward, 5.0f*Time.deltaTime);
+			m_Transform.RotateAround(Vector3.zero, Vector3.forward, CGameSettings.c_FlyingRotationVelocity*Time.deltaTime);
 		}
 		
 		m_ScoreTextMesh.text = m_ItemScore.ToString();
@@ -886,7 +886,7 @@ public class CFlyingObject
 				m_ItemState = EItemState.IS_FROM_PIPE;
 				// A wrong pipe throws the item back toward the origin at 2300 units per second,
 				// flat in z.
-				m_MovingVelocity = 2300f * (Vector3.zero - m_Position).normalized;
+				m_MovingVelocity = CGameSettings.c_FlyingFromPipeVelocity * (Vector3.zero - m_Position).normalized;
 				m_MovingVelocity.z = 0.0f;
 				
 				m_ScoreTextGO.active = false;
@@ -921,7 +921,7 @@ public class CFlyingObject
 			
 			m_ScoreTextGO.transform.Translate(m_MovingVelocityText * Time.deltaTime);
 			
-			m_Transform.RotateAround(m_Transform.position, Vector3.forward, 5.0f*Time.deltaTime);
+			m_Transform.RotateAround(m_Transform.position, Vector3.forward, CGameSettings.c_FlyingRotationVelocity*Time.deltaTime);
 
 			m_DragDust.transform.position = m_Transform.position;
 
@@ -932,10 +932,10 @@ public class CFlyingObject
 	
 	private void UpdateFalling()
 	{
-		float dt = m_Position.sqrMagnitude;
+		float distanceSqr = m_Position.sqrMagnitude;
 		
 		// Falls until 384 units from the origin, then switches to heading for the screen.
-		if(dt < (192f * 192f) * 4f)
+		if(distanceSqr < CGameSettings.c_ItemFallingDistanceSqr)
 		{
 			m_Transform.Translate(m_MovingVelocity * Time.deltaTime, Space.World);
 			
@@ -948,14 +948,14 @@ public class CFlyingObject
 			m_NewStateScale = m_Scale.x;
 		}
 		
-		m_Transform.RotateAround(m_Transform.position, Vector3.forward, 5.0f*Time.deltaTime);
+		m_Transform.RotateAround(m_Transform.position, Vector3.forward, CGameSettings.c_FlyingRotationVelocity*Time.deltaTime);
 	}
 	
 	private void UpdateHitScreen()
 	{
 		float dt = Time.time - m_NewStateTime;
-		// The crash holds for m_BonusAroundTime (1 s) before the item finishes.
-		if(dt > m_BonusAroundTime)
+		// The crash holds for c_BonusAroundTime (1 s) before the item finishes.
+		if(dt > c_BonusAroundTime)
 		{
 			Finish();
 		}
@@ -963,10 +963,9 @@ public class CFlyingObject
 	
 	private void UpdateFromPipe()
 	{
-		float dt = m_Position.sqrMagnitude;
-		// Moves until within 384 units of the origin (192*2), then switches to heading for the
-		// screen.
-		if(dt > (192f * 192f) * 4f)
+		float distanceSqr = m_Position.sqrMagnitude;
+		// Moves until within 384 units of the origin, then switches to heading for the screen.
+		if(distanceSqr > CGameSettings.c_ItemFallingDistanceSqr)
 		{
 			m_Transform.Translate(m_MovingVelocity * Time.deltaTime, Space.World);
 			
@@ -979,15 +978,15 @@ public class CFlyingObject
 			m_NewStateScale = m_Scale.x;
 		}
 		
-		m_Transform.RotateAround(m_Transform.position, Vector3.forward, 5.0f*Time.deltaTime);
+		m_Transform.RotateAround(m_Transform.position, Vector3.forward, CGameSettings.c_FlyingRotationVelocity*Time.deltaTime);
 	}
 	
 	private void UpdateToScreen()
 	{
 		float dt = Time.time - m_NewStateTime;
-		if(dt < 0.2f)
+		if(dt < CGameSettings.c_ItemFallingHitTime)
 		{
-			float t = CInterpolations.InterpolateFactor(dt, 0.2f);
+			float t = CInterpolations.InterpolateFactor(dt, CGameSettings.c_ItemFallingHitTime);
 			// Grows to 768 over 0.2 s, then crashes.
 			float scale = m_NewStateScale + (768f - m_NewStateScale) * t;
 			m_Scale.Set(scale, scale, scale);
@@ -998,7 +997,7 @@ public class CFlyingObject
 		}
 		
 		m_Transform.localScale = m_Scale;
-		m_Transform.RotateAround(m_Transform.position, Vector3.forward, 5.0f*Time.deltaTime);
+		m_Transform.RotateAround(m_Transform.position, Vector3.forward, CGameSettings.c_FlyingRotationVelocity*Time.deltaTime);
 	}
 	
 	private void Finish()

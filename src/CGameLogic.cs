@@ -285,8 +285,8 @@ public class CGameLogic : MonoBehaviour, IInput
 	private bool m_ItemScore01Shown = false;
 	private const float c_FightForLifeStart = 0.8f;
 
-	private float c_MinLightningTime = 5.0f;
-	private float c_MaxLightningTime = 12.0f;
+	private const float c_MinLightningTime = 5.0f;
+	private const float c_MaxLightningTime = 12.0f;
 	private float m_NextLightningTime;
 
 	private const float c_TimeWarpStartSoundDelay = 0.5f;
@@ -2809,7 +2809,7 @@ public class CGameLogic : MonoBehaviour, IInput
 
 		// The progress circle has 12 steps; with 40 items, item 10 gives floor(3) - 1 = 2. The
 		// first step appears only after 1/12 of the round.
-		int progressCircleIndex = Mathf.FloorToInt((float)m_LevelItemIndex / (float)CItemsDB.GetLevelItemsCount() * 12f) - 1;
+		int progressCircleIndex = Mathf.FloorToInt((float)m_LevelItemIndex / CItemsDB.GetLevelItemsCount() * 12f) - 1;
 		if (progressCircleIndex >= 0)
 		{
 			if (!m_ProgressCircle.renderer.enabled)
@@ -3300,7 +3300,7 @@ public class CGameLogic : MonoBehaviour, IInput
 			return;
 		}
 
-		if (m_SandstormProgressTime >= 15.0f)
+		if (m_SandstormProgressTime >= CGameSettings.c_SandstormDuration)
 		{
 			SandstormStop();
 			m_ObstacleInformer.Stop(false);
@@ -3338,7 +3338,7 @@ public class CGameLogic : MonoBehaviour, IInput
 			m_SpeedInited = true;
 		}
 
-		if (m_SpeedProgressTime >= 15.0f)
+		if (m_SpeedProgressTime >= CGameSettings.c_SpeedDuration)
 		{
 			SpeedStop();
 			if (CSettings.Music)
@@ -3373,7 +3373,7 @@ public class CGameLogic : MonoBehaviour, IInput
 			m_EarthquakeInited = true;
 		}
 
-		if (m_EarthquakeProgressTime >= 15.0f)
+		if (m_EarthquakeProgressTime >= CGameSettings.c_EarthquakeDuration)
 		{
 			EarthquakeStop();
 			m_SceneShaker.Start();
@@ -3441,9 +3441,9 @@ public class CGameLogic : MonoBehaviour, IInput
 				m_Corridors.ScalePipeTexts(2.0f, 1.0f, counterTimeBase, BlackoutCounterBaseTime);
 			}
 		}
-		else if (m_BlackoutProgressTime > 15.0f - c_BlackoutPoppingTime && m_BlackoutProgressTime < 15.0f)
+		else if (m_BlackoutProgressTime > CGameSettings.c_BlackoutDuration - c_BlackoutPoppingTime && m_BlackoutProgressTime < CGameSettings.c_BlackoutDuration)
 		{
-			float elapsed = m_BlackoutProgressTime - (15.0f - c_BlackoutPoppingTime);
+			float elapsed = m_BlackoutProgressTime - (CGameSettings.c_BlackoutDuration - c_BlackoutPoppingTime);
 			float counter = elapsed / BlackoutCounterBaseTime;
 			float counterTimeBase = elapsed - Mathf.Floor(counter) * BlackoutCounterBaseTime;
 			if (counter < 1.0f)
@@ -3477,7 +3477,7 @@ public class CGameLogic : MonoBehaviour, IInput
 				m_Corridors.ScalePipeTexts(2.0f, 1.0f, counterTimeBase, BlackoutCounterBaseTime);
 			}
 		}
-		else if (m_BlackoutProgressTime > 15.0f)
+		else if (m_BlackoutProgressTime > CGameSettings.c_BlackoutDuration)
 		{
 			BlackoutStop();
 			m_ObstacleInformer.Stop(false);
@@ -3595,12 +3595,11 @@ public class CGameLogic : MonoBehaviour, IInput
 			transferCorridorId = -1;
 		}
 
-		float flyTime = 3800f;
 		if (transferCorridorId != -1)
 		{
 			bool rightCorridor = m_Corridors.IsRightTube(transferCorridorId, touchedFO);
 			GameObject targetPipe = m_Corridors.GetCorridorTargetPipe(transferCorridorId);
-			touchedFO.SetFlyingObjectFadingOut(targetPipe, flyTime, rightCorridor);
+			touchedFO.SetFlyingObjectFadingOut(targetPipe, CGameSettings.c_FlyingMaximalVelocity, rightCorridor);
 
 			if (rightCorridor)
 			{
@@ -4485,7 +4484,7 @@ public class CGameLogic : MonoBehaviour, IInput
 		float dtime = Time.time - m_PowerupTimeWarpStartTime;
 		// Start time is in scaled time, so the limit scales too: at time scale 0.5 the warp ends
 		// after 7.5 scaled seconds, which is 15 real seconds.
-		if (dtime >= 15.0f * Time.timeScale)
+		if (dtime >= CGameSettings.c_TimeWarpDuration * Time.timeScale)
 		{
 			if (CSettings.Music)
 			{
@@ -4533,7 +4532,7 @@ public class CGameLogic : MonoBehaviour, IInput
 		float dtime = Time.time - m_PowerupMagicScrapStartTime;
 		// Measured in scaled time, so under time warp for its whole duration the hint lasts 30
 		// real seconds.
-		if (dtime >= 15.0f)
+		if (dtime >= CGameSettings.c_MagicScrapDuration)
 		{
 			m_MagicScrapBottlePowerup.StopPulsing();
 			m_Corridors.StopHintsForPipes();

@@ -21,11 +21,11 @@ public class CInput : MonoBehaviour
 	private void Start()
 	{
 		// The first IInput component found on this object becomes the active screen.
-		foreach (Component components in GetComponents<Component>())
+		foreach (Component component in GetComponents<Component>())
 		{
-			if (components is IInput)
+			if (component is IInput)
 			{
-				m_CurrentScreen = (components as IInput);
+				m_CurrentScreen = component as IInput;
 				return;
 			}
 		}

@@ -242,10 +242,6 @@ public class CPowerups : MonoBehaviour
                 m_TimewarpBottleTransform.localPosition = new Vector3(newPos.x, m_TimewarpBottleTransform.localPosition.y, m_TimewarpBottleTransform.localPosition.z);
                 m_TimewarpBottlePowerup.UpdateCountText(CStore.GetPwrTimeWarpCount());
             }
-            else
-            {
-
-            }
         }
 
 

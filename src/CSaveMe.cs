@@ -153,9 +153,9 @@ public class CSaveMe : MonoBehaviour
         float phase = Mathf.Clamp01(time / m_BottleAnimationPeriod);
         float scale = 0.3f + 0.7f * phase;
         m_BottleSprite.transform.localScale = new Vector3(scale, scale, 1.0f);
-        Color alpha = m_BottleSprite.color;
-        alpha.a = m_BottleAlphaAnimation.Evaluate(phase); 
-        m_BottleSprite.color = alpha;
+        Color color = m_BottleSprite.color;
+        color.a = m_BottleAlphaAnimation.Evaluate(phase); 
+        m_BottleSprite.color = color;
         return phase >= 1.0f;
     }
 

@@ -31,9 +31,9 @@ public class CAchievements : MonoBehaviour
 	private bool m_SandstormSurvivorWatcher = false;
 	private bool m_SpeedSurvivorWatcher = false;
 
-	private string c_TotalItemsSortedCounterName = "TotalItemsSortedCounter";
-	private string c_ReXXXCycleCounterName = "ReXXXCycleCounter";
-	private string c_CactusDestroyerCounterName = "CactusDestroyerCounter";
+	private const string c_TotalItemsSortedCounterName = "TotalItemsSortedCounter";
+	private const string c_ReXXXCycleCounterName = "ReXXXCycleCounter";
+	private const string c_CactusDestroyerCounterName = "CactusDestroyerCounter";
 
 	private int m_CactusDestroyerCounter = 0;
 
@@ -336,7 +336,7 @@ public class CAchievements : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only SLOW mode arms the watchers. Swap and split also restart their item counts.
+	/// Only CLASSIC mode arms the watchers. Swap and split also restart their item counts.
 	/// </summary>
 	public void ObstacleStarted(EGameMode mode, EObstacleTypes obstacleType)
 	{
@@ -369,7 +369,7 @@ public class CAchievements : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An obstacle counts as survived only if it started in SLOW mode and no crash happened before
+	/// An obstacle counts as survived only if it started in CLASSIC mode and no crash happened before
 	/// it finished.
 	/// </summary>
 	public void ObstacleFinished(EGameMode mode, EObstacleTypes obstacleType)

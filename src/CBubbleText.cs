@@ -102,36 +102,36 @@ public class CBubbleText : MonoBehaviour
 	private int[] m_CoinsRainColumnsCount;
 	private float[] m_CoinsRainColumnsSpeeds;
 	
-	private float c_SmokeStartPosX = 1024.0f;
+	private const float c_SmokeStartPosX = 1024.0f;
 	
-	private int c_SmokeStartWidth = 1006;
-	private int c_SmokeStartHeight = 748;
+	private const int c_SmokeStartWidth = 1006;
+	private const int c_SmokeStartHeight = 748;
 	
-	private int c_SmokeEndWidth = 2011;
-	private int c_SmokeEndHeight = 1496;
+	private const int c_SmokeEndWidth = 2011;
+	private const int c_SmokeEndHeight = 1496;
 	
-	private int c_PauseMenuButtonsPoint1X = -459;
-	private int c_PauseMenuButtonsPoint1Y = 603;
+	private const int c_PauseMenuButtonsPoint1X = -459;
+	private const int c_PauseMenuButtonsPoint1Y = 603;
 	
-	private int c_PauseMenuButtonsPoint2X = -633;
-	private int c_PauseMenuButtonsPoint2Y = 376;
+	private const int c_PauseMenuButtonsPoint2X = -633;
+	private const int c_PauseMenuButtonsPoint2Y = 376;
 	
-	private int c_PauseMenuButtonsPoint3X = -704;
-	private int c_PauseMenuButtonsPoint3Y = 120;
+	private const int c_PauseMenuButtonsPoint3X = -704;
+	private const int c_PauseMenuButtonsPoint3Y = 120;
 	
-	private int c_PauseMenuButtonsPoint4X = -719;
-	private int c_PauseMenuButtonsPoint4Y = -167;
+	private const int c_PauseMenuButtonsPoint4X = -719;
+	private const int c_PauseMenuButtonsPoint4Y = -167;
 	
-	private float c_SmokeInvasionTime = 0.2f;
+	private const float c_SmokeInvasionTime = 0.2f;
 	
-	private float c_ObjectFadeInTime = 0.2f;
+	private const float c_ObjectFadeInTime = 0.2f;
 	
-	private float c_ButtonEmergeTime = 0.15f;
-	private float c_ButtonAnimationLength = 1.0f;
+	private const float c_ButtonEmergeTime = 0.15f;
+	private const float c_ButtonAnimationLength = 1.0f;
 	
-	private float c_ButtonHideRatio = 0.5f;
+	private const float c_ButtonHideRatio = 0.5f;
 	
-	private int c_CoinsRainCount = 15;
+	private const int c_CoinsRainCount = 15;
 	
 	
 	// Use this for initialization
@@ -350,7 +350,7 @@ public class CBubbleText : MonoBehaviour
 			// For example, counting from 0 to 250 over 1 s shows 125 at 0.5 s. When time is zero
 			// or negative the loop is skipped, so there is no division by zero and endVal is shown
 			// at once.
-			int val = startVal + Mathf.FloorToInt((float)(endVal - startVal) * phase);
+			int val = startVal + Mathf.FloorToInt((endVal - startVal) * phase);
 			
 			totalScoreTextMesh.text = val.ToString();
 			totalScoreTextMesh.Commit();
@@ -374,14 +374,14 @@ public class CBubbleText : MonoBehaviour
 		m_RightSmokeGO.renderer.enabled = true;
 		
 		m_LeftSmokeGO.transform.localScale = new Vector3(
-			(float)c_SmokeStartWidth,
-			(float)c_SmokeStartHeight,
+			c_SmokeStartWidth,
+			c_SmokeStartHeight,
 			1.0f
 			);
 	
 		m_RightSmokeGO.transform.localScale = new Vector3(
-			(float)c_SmokeStartWidth,
-			(float)c_SmokeStartHeight,
+			c_SmokeStartWidth,
+			c_SmokeStartHeight,
 			1.0f
 			);
 		
@@ -439,8 +439,8 @@ public class CBubbleText : MonoBehaviour
 		m_LeftSmokeGO.transform.position = pos;
 		
 		m_LeftSmokeGO.transform.localScale = new Vector3(
-			(float)c_SmokeEndWidth,
-			(float)c_SmokeEndHeight,
+			c_SmokeEndWidth,
+			c_SmokeEndHeight,
 			1.0f
 			);
 	

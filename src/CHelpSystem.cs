@@ -14,8 +14,8 @@ public class CHelpSystem : MonoBehaviour
     private const float c_ButtonEmergeTime = 0.15f;
     private const float c_ButtonAnimationLength = 1.0f;
     /// <summary>
-    /// Scales the hide length against the show length: 0.33333334 * 3 * 0.5 gives 0.5 s, half of
-    /// the 1 s show.
+    /// Scales the hide length against the show length: a third of c_ButtonAnimationLength * 3 * 0.5
+    /// gives 0.5 s, half of the 1 s show.
     /// </summary>
     private const float c_ButtonHideRatio = 0.5f;
 
@@ -257,10 +257,10 @@ public class CHelpSystem : MonoBehaviour
 	private void ComputeItemsTargetPositions(Vector3 startPos, Vector3 dirN, bool inverted,
 											 out Vector3 pos1, out Vector3 pos2, out Vector3 pos3)
 	{
-        // 240 equals c_ItemSize plus c_SpaceBetween. Dividing by the direction component on the
-        // pipe's animation axis makes each step exactly 240 along that axis. For example, dirN.x
-        // of 0.6 gives a distance of 400, which is an x step of 240.
-        float distance = !inverted ? 240.0f / Mathf.Abs(dirN.x) : 240.0f / Mathf.Abs(dirN.y);
+        // Dividing by the direction component on the pipe's animation axis makes each step exactly
+        // c_ItemSize plus c_SpaceBetween (240) along that axis. For example, dirN.x of 0.6 gives a
+        // distance of 400, which is an x step of 240.
+        float distance = !inverted ? (c_ItemSize + c_SpaceBetween) / Mathf.Abs(dirN.x) : (c_ItemSize + c_SpaceBetween) / Mathf.Abs(dirN.y);
 
 		// The first icon lands 1.5 item sizes past startPos, and the later ones follow at equal
 		// spacing.
@@ -358,8 +358,8 @@ public class CHelpSystem : MonoBehaviour
 		}
 
 		// Time setups.
-		const float emergeTime = 0.05f;
-		const float itemAnimationLength = 0.33333334f;
+		const float emergeTime = c_ButtonEmergeTime * c_ButtonAnimationLength / 3.0f;
+		const float itemAnimationLength = c_ButtonAnimationLength / 3.0f;
 		// Gives 1 s in total. The icons emerge 0.05 s apart, so at time 0.07 icon 0 and icon 1 are
 		// moving and icon 2 is still hidden.
 		float animationLength = itemAnimationLength * items.Length;
@@ -437,7 +437,7 @@ public class CHelpSystem : MonoBehaviour
         Vector3[] itemsPositions = new Vector3[] { startPos, endPos1, endPos2, endPos3 };
 
         // Time setups.
-        float animationLength = 0.33333334f * items.Length * c_ButtonHideRatio;
+        float animationLength = (c_ButtonAnimationLength / 3.0f) * items.Length * c_ButtonHideRatio;
         float startTime = Time.time;
 
         // Cleared before the loop. A ShowHelpItems call during the hide can then start and set it
@@ -455,7 +455,7 @@ public class CHelpSystem : MonoBehaviour
                 GameObject item = items[i];
 			
 				// Get the position phase for the current item inside its animation time.
-				float phase = (1.0f + ((float)items.Length - i - 1) / 3.0f ) * (Time.time - startTime) / animationLength;
+				float phase = (1.0f + (items.Length - i - 1) / 3.0f ) * (Time.time - startTime) / animationLength;
                 float positionPhase = m_ItemAnimationHide.Evaluate(phase);
 
 				// Interpolate between the two active positions.

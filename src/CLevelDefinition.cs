@@ -324,8 +324,8 @@ public class CLevelDefinition
         {
             return false;
         }
-        string phonePackageName = name.Substring(startIdx + 1, endIdx - startIdx - 1);
-        return m_TrickyItems.Contains(phonePackageName);
+        string itemNumber = name.Substring(startIdx + 1, endIdx - startIdx - 1);
+        return m_TrickyItems.Contains(itemNumber);
     }
     public int GetSandstormInfoCount()
     {

@@ -645,12 +645,12 @@ public static class CLevelDefinitions
 	/// </summary>
 	public static void GenerateSuddenDeathLevelPack()
 	{
-		string suddenDeathItemName = "SuddenDeath";
+		string suddenDeathPackName = "SuddenDeath";
 		// Removing the old entry first lets this method run any number of times, since the Add at
 		// the end would throw on an existing key.
-		if ( s_LevelDefinitions.ContainsKey( suddenDeathItemName ) )
+		if ( s_LevelDefinitions.ContainsKey( suddenDeathPackName ) )
 		{
-			s_LevelDefinitions.Remove( suddenDeathItemName );
+			s_LevelDefinitions.Remove( suddenDeathPackName );
 		}
 		
 		CLevelPackDefinition levelPackDef;
@@ -692,7 +692,7 @@ public static class CLevelDefinitions
 		
 		// The new pack goes into the same dictionary as the fixed packs, so
 		// GetLevelDefinition("SuddenDeath", n) reaches it with n from 1 to 5.
-		s_LevelDefinitions.Add( suddenDeathItemName, suddenDeathLevelPack );
+		s_LevelDefinitions.Add( suddenDeathPackName, suddenDeathLevelPack );
 	}
 	
 	/// <summary>

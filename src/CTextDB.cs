@@ -77,7 +77,7 @@ public static class CTextDB {
 			Debug.LogError("TextDB::GetTextByID - Unknown text id(" + id + ")");
 			return string.Empty;
     }
-		TTextItem item = (TTextItem)s_TextDictionary[id];
+		TTextItem item = s_TextDictionary[id];
     return item.TextStrings[(int)s_ActLanguage];
   }
 
@@ -87,9 +87,8 @@ public static class CTextDB {
 	/// </summary>
 	public static string GetTextByEnglishKeyword( string englishKey ) {
 		foreach( KeyValuePair<int, TTextItem> pair in s_TextDictionary) {
-			TTextItem item = (TTextItem)pair.Value;
+			TTextItem item = pair.Value;
 			if ( item.TextStrings[(int)ETextLanguage.ENGLISH].ToLower() == englishKey.ToLower() ) {
-				item = (TTextItem)pair.Value;
 				return item.TextStrings[(int)s_ActLanguage];
 			}
 		}
@@ -104,9 +103,8 @@ public static class CTextDB {
 			if ( pair.Key < 200 ) {
 				continue;
 			}
-			TTextItem item = (TTextItem)pair.Value;
+			TTextItem item = pair.Value;
 			if ( item.TextStrings[(int)ETextLanguage.ENGLISH].ToLower() == englishKey.ToLower() ) {
-				item = (TTextItem)pair.Value;
 				return item.TextStrings[(int)language];
 			}
 		}
@@ -211,7 +209,7 @@ public static class CTextDB {
 			Debug.LogError("TextDB::GetTextByID - Unknown text id(" + id + ")");
       return;
     }
-    TTextItem ti = (TTextItem)s_TextDictionary[id];
+    TTextItem ti = s_TextDictionary[id];
 		string s = ti.TextStrings[(int)ETextLanguage.ENGLISH];
 
 		textMesh.text = s;

@@ -11,8 +11,8 @@ public class CTutorialSystem : MonoBehaviour {
     private const string c_TutorialUIArrowUpShowRegName = "Tutorial UIArrowUp Show";
     private const string c_TutorialUIArrowDownShowRegName = "Tutorial UIArrowDown Show";
 
-    private const string c_TutorialCactusesDestroyed  = "Tutorial Cactuses Destroyed";
-    private const string c_TutorialCactusesHitStreak  = "Tutorial Cactuses Hit Streak";
+    private const string c_TutorialCactusesDestroyedRegName  = "Tutorial Cactuses Destroyed";
+    private const string c_TutorialCactusesHitStreakRegName  = "Tutorial Cactuses Hit Streak";
 
     private const string c_TutorialRepairShownRegName = "Tutorial Repair Shown";
     private const string c_TutorialTimeWarpShownRegName = "Tutorial TimeWarp Shown";
@@ -133,8 +133,8 @@ public class CTutorialSystem : MonoBehaviour {
         s_UIArrowUpShow = (PlayerPrefs.GetInt(c_TutorialUIArrowUpShowRegName, 1) > 0);
         s_UIArrowDownShow = (PlayerPrefs.GetInt(c_TutorialUIArrowDownShowRegName, 1) > 0);
 
-        s_TutorialCactusesDestroyed = PlayerPrefs.GetInt(c_TutorialCactusesDestroyed, 0);
-        s_TutorialCactusesHitStreak = PlayerPrefs.GetInt(c_TutorialCactusesHitStreak, 0);
+        s_TutorialCactusesDestroyed = PlayerPrefs.GetInt(c_TutorialCactusesDestroyedRegName, 0);
+        s_TutorialCactusesHitStreak = PlayerPrefs.GetInt(c_TutorialCactusesHitStreakRegName, 0);
 
         s_TutorialRepairShown   = PlayerPrefs.GetInt(c_TutorialRepairShownRegName, 0);
         s_TutorialTimeWarpShown = PlayerPrefs.GetInt(c_TutorialTimeWarpShownRegName, 0);
@@ -227,8 +227,8 @@ public class CTutorialSystem : MonoBehaviour {
         PlayerPrefs.DeleteKey(c_TutorialUIArrowUpShowRegName);
         PlayerPrefs.DeleteKey(c_TutorialUIArrowDownShowRegName);
 
-        PlayerPrefs.DeleteKey(c_TutorialCactusesDestroyed);
-        PlayerPrefs.DeleteKey(c_TutorialCactusesHitStreak);
+        PlayerPrefs.DeleteKey(c_TutorialCactusesDestroyedRegName);
+        PlayerPrefs.DeleteKey(c_TutorialCactusesHitStreakRegName);
 
         PlayerPrefs.DeleteKey(c_TutorialPowerRepairShownRegName);
 
@@ -289,7 +289,7 @@ public class CTutorialSystem : MonoBehaviour {
         // The destroyed count stops at 2 and is written only while it still changes.
         if (s_TutorialCactusesDestroyed < 2)
         {
-            PlayerPrefs.SetInt(c_TutorialCactusesDestroyed, ++s_TutorialCactusesDestroyed);
+            PlayerPrefs.SetInt(c_TutorialCactusesDestroyedRegName, ++s_TutorialCactusesDestroyed);
         }
 
         // Destroying a cactus ends the hit streak; the store is written only when the streak was
@@ -297,7 +297,7 @@ public class CTutorialSystem : MonoBehaviour {
         if (s_TutorialCactusesHitStreak > 0)
         {
             s_TutorialCactusesHitStreak = 0;
-            PlayerPrefs.SetInt(c_TutorialCactusesHitStreak, s_TutorialCactusesHitStreak);
+            PlayerPrefs.SetInt(c_TutorialCactusesHitStreakRegName, s_TutorialCactusesHitStreak);
         }
 
         Debug.Log("Cactus hit streak: " + s_TutorialCactusesHitStreak);
@@ -306,7 +306,7 @@ public class CTutorialSystem : MonoBehaviour {
     public static void AddCactusHit()
     {
         // The streak has no cap and is saved on every hit.
-        PlayerPrefs.SetInt(c_TutorialCactusesHitStreak, ++s_TutorialCactusesHitStreak);
+        PlayerPrefs.SetInt(c_TutorialCactusesHitStreakRegName, ++s_TutorialCactusesHitStreak);
         Debug.Log("Cactus hit streak: " + s_TutorialCactusesHitStreak);
     }
 
@@ -580,8 +580,8 @@ public class CTutorialSystem : MonoBehaviour {
     private IEnumerator ShowSwipeTextsWorker()
     {
         // The pivot must have a child named "SwipeFinger".
-        Transform transformCache = m_SwipeFingerPivot.FindChild("SwipeFinger");
-        Renderer fingerRenderer = transformCache.renderer;
+        Transform fingerTransform = m_SwipeFingerPivot.FindChild("SwipeFinger");
+        Renderer fingerRenderer = fingerTransform.renderer;
 
         // The color is read once; only its alpha changes afterwards, so RGB stays as it was at
         // start.

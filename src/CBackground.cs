@@ -93,7 +93,7 @@ public class CBackground : MonoBehaviour {
 		}
 	}
 
-	public void AddSloap(float val) {
+	public void AddSlope(float val) {
 		m_ActSlope += val;
 		m_ActSlope = Mathf.Clamp(m_ActSlope, -1.0f, 1.0f);
 	}

@@ -376,8 +376,8 @@ public class CCamera
 
 		Vector3 camPos = camera.transform.position;
 
-		return ( ( m_ActualScreen == EScreenType.ST_GAME && ( camPos.x > -0.1f * m_CameraInterpolationX && camPos.x < c_DragMoveThreshold * m_CameraInterpolationX
-													&& camPos.y > -c_ZoomOutScreenHeight * 0.1f && camPos.y < c_ZoomOutScreenHeight * c_DragMoveThreshold ) )
+		return ( ( m_ActualScreen == EScreenType.ST_GAME && ( camPos.x > -c_DragMoveThreshold * m_CameraInterpolationX && camPos.x < c_DragMoveThreshold * m_CameraInterpolationX
+													&& camPos.y > -c_ZoomOutScreenHeight * c_DragMoveThreshold && camPos.y < c_ZoomOutScreenHeight * c_DragMoveThreshold ) )
 				|| ( m_ActualScreen != EScreenType.ST_GAME && ( camPos.x > -0.9f * m_CameraInterpolationX && camPos.x < 0.9f * m_CameraInterpolationX
 													&& camPos.y > -c_ZoomOutScreenHeight * 0.9f && camPos.y < c_ZoomOutScreenHeight * 0.9f ) ) );
 	}
@@ -404,8 +404,8 @@ public class CCamera
 		// must come at least 10% back toward the centre to return to the game.
 		if (m_ActualScreen == EScreenType.ST_GAME)
 		{
-			if ( pos.x > -0.1f * m_CameraInterpolationX && pos.x < c_DragMoveThreshold * m_CameraInterpolationX
-				&& pos.y > -c_ZoomOutScreenHeight * 0.1f && pos.y < c_ZoomOutScreenHeight * c_DragMoveThreshold )
+			if ( pos.x > -c_DragMoveThreshold * m_CameraInterpolationX && pos.x < c_DragMoveThreshold * m_CameraInterpolationX
+				&& pos.y > -c_ZoomOutScreenHeight * c_DragMoveThreshold && pos.y < c_ZoomOutScreenHeight * c_DragMoveThreshold )
 			{
 				InterpolateCameraPos(pos, new Vector3(0f, 0f, pos.z), EScreenType.ST_GAME);
 				return false;
@@ -422,7 +422,7 @@ public class CCamera
 		}
 		
 		// x is tested before y. Drags lock to one axis, so normally only one of them is non-zero.
-		if( pos.x <= -0.1f * m_CameraInterpolationX)
+		if( pos.x <= -c_DragMoveThreshold * m_CameraInterpolationX)
 		{
 			InterpolateCameraPos(pos, new Vector3(-m_CameraInterpolationX, 0f, pos.z), EScreenType.ST_STORE);
 			return true;
@@ -432,7 +432,7 @@ public class CCamera
 			InterpolateCameraPos(pos, new Vector3(m_CameraInterpolationX, 0f, pos.z), EScreenType.ST_STATS);
 			return true;
 		}
-		else if( pos.y <= -c_ZoomOutScreenHeight * 0.1f)
+		else if( pos.y <= -c_ZoomOutScreenHeight * c_DragMoveThreshold)
 		{
 			InterpolateCameraPos(pos, new Vector3(0f, -c_ZoomOutScreenHeight, pos.z), EScreenType.ST_CARGO);
 			return true;

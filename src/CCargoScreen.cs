@@ -171,7 +171,7 @@ public class CCargoScreen : MonoBehaviour
         // is PI/10. With 12 items, whichRotation = 3 and the angle is 2*PI/10.
         int whichRotation = (m_ActItemIndex-1)/5 + 1; // Plus it from zero due 0 items is NOT 1 ellipses, BUT 1 items IS 1 ellipsis
         int ell1Round = (whichRotation-1)/2;
-        float rotRadians = (float)ell1Round * 2.0f * Mathf.PI / 10.0f;
+        float rotRadians = ell1Round * 2.0f * Mathf.PI / 10.0f;
         if (whichRotation % 2 == 0)
         {
             rotRadians += Mathf.PI / 10.0f;
@@ -238,11 +238,11 @@ public class CCargoScreen : MonoBehaviour
         {
             // The per-frame delta comes from the last position, so rotation accumulates. A drag of
             // pixelWidth units turns every carousel by 2*PI/3.
-            m_Carusel01Ellipse.RotateItems((float)(Mathf.PI*2.0f/3.0f)*(pos.x - m_LastTouchPos.x) / ((float)Camera.main.pixelWidth));
-            m_Carusel02Ellipse.RotateItems((float)(Mathf.PI * 2.0f / 3.0f) * (pos.x - m_LastTouchPos.x) / ((float)Camera.main.pixelWidth));
-            m_Carusel03Ellipse.RotateItems((float)(Mathf.PI * 2.0f / 3.0f) * (pos.x - m_LastTouchPos.x) / ((float)Camera.main.pixelWidth));
-            m_Carusel04Ellipse.RotateItems((float)(Mathf.PI * 2.0f / 3.0f) * (pos.x - m_LastTouchPos.x) / ((float)Camera.main.pixelWidth));
-            m_Carusel05Ellipse.RotateItems((float)(Mathf.PI * 2.0f / 3.0f) * (pos.x - m_LastTouchPos.x) / ((float)Camera.main.pixelWidth));
+            m_Carusel01Ellipse.RotateItems(Mathf.PI * 2.0f / 3.0f * (pos.x - m_LastTouchPos.x) / Camera.main.pixelWidth);
+            m_Carusel02Ellipse.RotateItems(Mathf.PI * 2.0f / 3.0f * (pos.x - m_LastTouchPos.x) / Camera.main.pixelWidth);
+            m_Carusel03Ellipse.RotateItems(Mathf.PI * 2.0f / 3.0f * (pos.x - m_LastTouchPos.x) / Camera.main.pixelWidth);
+            m_Carusel04Ellipse.RotateItems(Mathf.PI * 2.0f / 3.0f * (pos.x - m_LastTouchPos.x) / Camera.main.pixelWidth);
+            m_Carusel05Ellipse.RotateItems(Mathf.PI * 2.0f / 3.0f * (pos.x - m_LastTouchPos.x) / Camera.main.pixelWidth);
         }
         m_LastTouchPos = pos;
         

@@ -40,10 +40,10 @@ public class CContainer : CMovingEllipseItem
     protected void Awake()
     {
         base.Awake();
-        m_EyeBulbsGO = base.transform.FindChild("EyeBulbs").gameObject;
-        m_EyesTransform = base.transform.FindChild("EyeBulbs/Eyes");
-        m_EyesClosingPlaneTransform = base.transform.FindChild("EyeBulbs/EyeClosingPlane").transform;
-        m_ShadowTransform = base.transform.FindChild("Shadow").transform;
+        m_EyeBulbsGO = transform.FindChild("EyeBulbs").gameObject;
+        m_EyesTransform = transform.FindChild("EyeBulbs/Eyes");
+        m_EyesClosingPlaneTransform = transform.FindChild("EyeBulbs/EyeClosingPlane");
+        m_ShadowTransform = transform.FindChild("Shadow");
         
         m_ShadowSizeX = m_ShadowTransform.localScale.x;
         m_ShadowSizeY = m_ShadowTransform.localScale.y;

@@ -210,7 +210,7 @@ public class CMain : MonoBehaviour, IInput
 		// The background tilts with the device's y acceleration, and the ellipse gets 5% of that
 		// slope.
 		m_Background.SetSlope(-Input.acceleration.y);
-		m_MovingEllipse.SetSloap(0.05f * m_Background.GetSlope());
+		m_MovingEllipse.SetSlope(0.05f * m_Background.GetSlope());
         
         // Cicadas play only at indent 0 and thunder only at indent 1. Both times start at 0, so
         // the first check after launch plays at once. The next time is drawn before each play.
@@ -332,9 +332,7 @@ public class CMain : MonoBehaviour, IInput
 		Ray ray = camera.ScreenPointToRay(pos);
         GameObject touchedGO = null;
         
-        if (m_TouchManager.Raycast(ray, out touchedGO))
-		{
-		}
+        m_TouchManager.Raycast(ray, out touchedGO);
 		
 		// While the bubble is shown, every touch except the info link goes to the bubble, so
 		// nothing behind it can be pressed.

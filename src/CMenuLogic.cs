@@ -53,17 +53,17 @@ public class CMenuLogic : MonoBehaviour {
 	    // OnGUI multiplies everything back through GUI.matrix.
 	    m_ScreenScale = Screen.width / 640.0f;
 	    
-	    pos.Set(0.0f, (float)2, 1.0f);
+	    pos.Set(0.0f, 2.0f, 1.0f);
 	    pos = camera.WorldToScreenPoint(pos);
 	    // Subtracting 100 scaled pixels centres the 200-wide rect on the projected point; dividing
 	    // by the scale puts it in unscaled GUI units.
 	    m_Slider1Rect.Set((pos.x - 100.0f * m_ScreenScale) / m_ScreenScale, pos.y / m_ScreenScale, 200.0f, 50.0f);		
 
-	    pos.Set(0.0f, (float)4, 1.0f);
+	    pos.Set(0.0f, 4.0f, 1.0f);
 	    pos = camera.WorldToScreenPoint(pos);
 	    m_Slider2Rect.Set((pos.x - 100.0f * m_ScreenScale) / m_ScreenScale, pos.y / m_ScreenScale, 200.0f, 50.0f);		
 
-	    pos.Set(0.0f, (float)6, 1.0f);
+	    pos.Set(0.0f, 6.0f, 1.0f);
 	    pos = camera.WorldToScreenPoint(pos);
 	    // Only the y of this rect is read, by the obstacles toggle in OnGUI. Screen y counts from
 	    // the bottom and GUI y from the top.
@@ -73,11 +73,11 @@ public class CMenuLogic : MonoBehaviour {
         m_LabelStyle.normal.textColor = Color.red;
         // Font size reuses the history count, so labels are size 10 and change if the constant
         // changes.
-        m_LabelStyle.fontSize = (int)c_HistoryItemsCount;
+        m_LabelStyle.fontSize = c_HistoryItemsCount;
 
         m_LabelStatsStyle.alignment = TextAnchor.MiddleCenter;
         m_LabelStatsStyle.normal.textColor = Color.red;
-        m_LabelStatsStyle.fontSize = (int)c_HistoryItemsCount;
+        m_LabelStatsStyle.fontSize = c_HistoryItemsCount;
 
         // These names must match the scene objects and the names compared in ProcessTouch; a
         // missing or inactive object leaves a null field, and the Show methods then throw.
@@ -119,7 +119,7 @@ public class CMenuLogic : MonoBehaviour {
 
 	    // Only a single-finger touch counts, on release; multi-touch is ignored.
 	    if(Input.touchCount == 1 && Input.touches[0].phase == TouchPhase.Ended)
-		    ProcessTouch((Vector3)Input.touches[0].position);
+		    ProcessTouch(Input.touches[0].position);
     }
 
     void OnGUI()
@@ -145,14 +145,14 @@ public class CMenuLogic : MonoBehaviour {
             
             // At most 10 rows are visible. With 25 entries the thumb size is 10 over a 0 to 25
             // range, so the top row index runs from 0 to 15.
-            float visibleCount = (m_GameplayStatistics.Count >= (int)c_HistoryItemsCount ? (int)c_HistoryItemsCount : m_GameplayStatistics.Count);
+            int visibleCount = (m_GameplayStatistics.Count >= c_HistoryItemsCount ? c_HistoryItemsCount : m_GameplayStatistics.Count);
             // The scrollbar sits at three quarters of the width, starting a quarter down, and is
             // half the screen high, converted to unscaled units.
             m_ScrollPos = GUI.VerticalScrollbar(new Rect((3.0f * camera.pixelWidth / 4.0f) / m_ScreenScale, (camera.pixelHeight / 4.0f) / m_ScreenScale, 30.0f, camera.pixelHeight / 2.0f / m_ScreenScale),
-                m_ScrollPos, (int)visibleCount, 0, (float)m_GameplayStatistics.Count);
+                m_ScrollPos, visibleCount, 0, m_GameplayStatistics.Count);
             
             // Starts at the whole part of the scroll position and draws up to 10 rows.
-            for (int i = (int)m_ScrollPos; i < (int)m_ScrollPos + (int)c_HistoryItemsCount; ++i)
+            for (int i = (int)m_ScrollPos; i < (int)m_ScrollPos + c_HistoryItemsCount; ++i)
             {
                 // Stops early near the end of a list with fewer rows left than the window holds.
                 if (i >= m_GameplayStatistics.Count)
@@ -185,7 +185,7 @@ public class CMenuLogic : MonoBehaviour {
 	    Ray			ray;
 
 	    ray = camera.ScreenPointToRay(pos);
-	    if(Physics.Raycast(ray, out hit, 1000.0f))
+	    if(Physics.Raycast(ray, out hit, CGameSettings.c_RaycastDistance))
 	    {
 		    // Only trigger colliders count as menu items.
 		    if(!hit.collider.isTrigger)

@@ -58,20 +58,20 @@ public class CMovingEllipse : MonoBehaviour {
 		m_Empty = false;
 	}
 
-	public void AddSloap (float val)
+	public void AddSlope (float val)
 	{
 		foreach (CMovingEllipseItem item in m_EllipseItems)
 		{
-			item.AddSloap(val);
+			item.AddSlope(val);
 			UpdateItem(item);
 		}
 	}
 
-	public void SetSloap (float val)
+	public void SetSlope (float val)
 	{
 		foreach (CMovingEllipseItem item in m_EllipseItems)
 		{
-			item.SetSloap(val);
+			item.SetSlope(val);
 			UpdateItem(item);
 		}
 	}
@@ -181,15 +181,15 @@ public class CMovingEllipse : MonoBehaviour {
 
 		while (distance > 0 )
 		{
-			float dela = speed * Time.deltaTime;
+			float delta = speed * Time.deltaTime;
 			// The last step is clamped so the rotation lands exactly on the indent.
-			if (-dela > distance)
+			if (-delta > distance)
 			{
-				dela = -distance;
+				delta = -distance;
 			}
 
-			distance += dela;
-			RotateItems(dela);
+			distance += delta;
+			RotateItems(delta);
 			yield return 0;
 		}
 
@@ -221,14 +221,14 @@ public class CMovingEllipse : MonoBehaviour {
 
 		while (distance > 0 )
 		{
-			float dela = speed * Time.deltaTime;
-			if (dela > distance)
+			float delta = speed * Time.deltaTime;
+			if (delta > distance)
 			{
-				dela = distance;
+				delta = distance;
 			}
 
-			distance -= dela;
-			RotateItems(dela);
+			distance -= delta;
+			RotateItems(delta);
 			yield return 0;
 		}
 
@@ -348,7 +348,7 @@ public class CMovingEllipse : MonoBehaviour {
 	{
 		Vector3 pos;
 		float scale;
-		ComputeTransformOnEllipse(item.GetPosOnEllipse() + item.GetSloap(), out pos, out scale);
+		ComputeTransformOnEllipse(item.GetPosOnEllipse() + item.GetSlope(), out pos, out scale);
 		item.SetWorldPositionAndScale(pos, scale);
 	}
 

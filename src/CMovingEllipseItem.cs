@@ -11,7 +11,7 @@ public class CMovingEllipseItem : MonoBehaviour {
 	
 	protected float m_PosOnEllipse = 0;
 	public float m_StartPosOnEllipse;
-	protected float m_Sloap;
+	protected float m_Slope;
 	private const float c_MaxSlope = 0.05f;
 
 	protected float m_ScaleRatio;
@@ -85,7 +85,7 @@ public class CMovingEllipseItem : MonoBehaviour {
 	/// <summary>
 	/// The slope is clamped to ±0.05 rad.
 	/// </summary>
-	public void SetSloap (float val)
+	public void SetSlope (float val)
 	{
 		if (val < -c_MaxSlope)
 		{
@@ -95,25 +95,25 @@ public class CMovingEllipseItem : MonoBehaviour {
 		{
 			val = c_MaxSlope;
 		}
-		m_Sloap = val;
+		m_Slope = val;
 	}
 
-	public void AddSloap (float val)
+	public void AddSlope (float val)
 	{
-		m_Sloap += val;
-		if (m_Sloap < -c_MaxSlope)
+		m_Slope += val;
+		if (m_Slope < -c_MaxSlope)
 		{
-			m_Sloap = -c_MaxSlope;
+			m_Slope = -c_MaxSlope;
 		}
-		if (m_Sloap > c_MaxSlope)
+		if (m_Slope > c_MaxSlope)
 		{
-			m_Sloap = c_MaxSlope;
+			m_Slope = c_MaxSlope;
 		}
 	}
 
-	public float GetSloap ()
+	public float GetSlope ()
 	{
-		return m_Sloap;
+		return m_Slope;
 	}
 
 	public void Show(bool state, bool withChild)

@@ -14,9 +14,9 @@ public class CRewardsOverlay : MonoBehaviour, IInput
 	/// Cooldowns are measured from the saved time of the last claim. A claim at 10:00 UTC makes
 	/// repair ready again just after 16:00.
 	/// </summary>
-	private static TimeSpan c_RepairCooldown = TimeSpan.FromHours(6);
-	private static TimeSpan c_TimeWarpCooldown = TimeSpan.FromHours(12);
-	private static TimeSpan c_HintCooldown = TimeSpan.FromHours(24);
+	private static readonly TimeSpan c_RepairCooldown = TimeSpan.FromHours(6);
+	private static readonly TimeSpan c_TimeWarpCooldown = TimeSpan.FromHours(12);
+	private static readonly TimeSpan c_HintCooldown = TimeSpan.FromHours(24);
 
 	public CMain m_Main;
 	public CInput m_Input;
@@ -50,7 +50,7 @@ public class CRewardsOverlay : MonoBehaviour, IInput
 	public GameObject m_SmokeLeft;
 	public GameObject m_SmokeRight;
 	private CPlaneShake m_PlaneShake;
-	private float c_SmokeAnimationLength = 0.2f;
+	private const float c_SmokeAnimationLength = 0.2f;
 
 	private static DateTime m_RepairTimer;
 	private static DateTime m_TimeWarpTimer;
@@ -233,19 +233,17 @@ public class CRewardsOverlay : MonoBehaviour, IInput
 		float phase = 0;
 
 		do{
-			do{
-				// Clamp01 makes phase land exactly on 1, which ends the loop and leaves both
-				// halves closed at x = 0. At 0.2 s this takes about 12 frames at 60 fps.
-				phase = Mathf.Clamp01(phase + Time.deltaTime / c_SmokeAnimationLength);
-				m_SmokeLeft.transform.localPosition = new Vector3((1 - phase) * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
-				m_SmokeRight.transform.localPosition = new Vector3(-(1 - phase) * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
-				yield return 0;
+			// Clamp01 makes phase land exactly on 1, which ends the loop and leaves both
+			// halves closed at x = 0. At 0.2 s this takes about 12 frames at 60 fps.
+			phase = Mathf.Clamp01(phase + Time.deltaTime / c_SmokeAnimationLength);
+			m_SmokeLeft.transform.localPosition = new Vector3((1 - phase) * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
+			m_SmokeRight.transform.localPosition = new Vector3(-(1 - phase) * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
+			yield return 0;
 
-			}while(phase < 1f);
-			// Once closed, only the left half stays active, and it is the one that shakes.
-			m_SmokeRight.SetActiveRecursively(false);
-			m_PlaneShake.StartShaking();
-		}while(false);
+		}while(phase < 1f);
+		// Once closed, only the left half stays active, and it is the one that shakes.
+		m_SmokeRight.SetActiveRecursively(false);
+		m_PlaneShake.StartShaking();
 	}
 
 	private IEnumerator EvadeSmoke()
@@ -257,16 +255,14 @@ public class CRewardsOverlay : MonoBehaviour, IInput
 		float phase = 0;
 
 		do{
-			do{
-				phase = Mathf.Clamp01(phase + Time.deltaTime / c_SmokeAnimationLength);
-				m_SmokeLeft.transform.localPosition = new Vector3(phase * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
-				m_SmokeRight.transform.localPosition = new Vector3(-phase * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
-				yield return 0;
+			phase = Mathf.Clamp01(phase + Time.deltaTime / c_SmokeAnimationLength);
+			m_SmokeLeft.transform.localPosition = new Vector3(phase * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
+			m_SmokeRight.transform.localPosition = new Vector3(-phase * c_SmokeX, m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
+			yield return 0;
 
-			}while(phase < 1f);
-			m_SmokeLeft.SetActiveRecursively(false);
-			m_SmokeRight.SetActiveRecursively(false);
-		}while(false);
+		}while(phase < 1f);
+		m_SmokeLeft.SetActiveRecursively(false);
+		m_SmokeRight.SetActiveRecursively(false);
 		// Shaking stops only after the halves are off screen and inactive.
 		m_PlaneShake.StopShaking();
 	}
@@ -347,7 +343,7 @@ public class CRewardsOverlay : MonoBehaviour, IInput
 			m_LikeButton.gameObject.SetActiveRecursively(!m_LikeClicked);
 			m_LikeLayer.SetVisible(!m_LikeClicked);
 			Application.OpenURL("http://cs-cz.facebook.com/ExampleDeveloperPage");
-			CStore.AddCoins(2500);
+			CStore.AddCoins(CStore.c_LikeReward);
 			m_Main.SetTexts();
 		}
 		else if (hitGO == m_GetRepairButton.gameObject)

@@ -55,8 +55,8 @@ public class CSettingsScreen : MonoBehaviour {
 	GameObject m_TouchedGO;
 	bool m_ResetGameInProgress;
 	bool m_ControlsBlocked;
-	int c_LangCount = 5;
-	float c_PrevNextLangOffset = 135.0f;
+	const int c_LangCount = 5;
+	const float c_PrevNextLangOffset = 135.0f;
 	int m_ActLangIndex;
 	tk2dTextMesh m_PrevLangText, m_ActLangText, m_NextLangText; 
 	bool m_SplashRopeTouched;
@@ -126,8 +126,7 @@ public class CSettingsScreen : MonoBehaviour {
 	GameObject GetTouchedObject(Vector3 pos){
 		Ray cast = m_GameLogic.camera.ScreenPointToRay(pos);
 		GameObject target = null;
-		if(m_TouchManager.Raycast(cast, out target)) {
-		}
+		m_TouchManager.Raycast(cast, out target);
 		return target;
 	}
 
@@ -141,8 +140,6 @@ public class CSettingsScreen : MonoBehaviour {
 			//touch started at button position
 			m_TouchedGO = touchedObject;
 
-			if(touchedObject.name == "copy"){
-			}
 			if(touchedObject.name == "splachovadlo"){
 				m_SplashRopeTouched = true;
 				m_SplashRopeTouchStart = pos;
@@ -457,12 +454,12 @@ public class CSettingsScreen : MonoBehaviour {
 			return;
 		}
 		
-		float c_SinTime = Mathf.Sin (2 * Mathf.PI * m_SplashRopeOscTimer/c_SplashRopePeriod);
-		float c_ActExp = Mathf.Exp (-m_SplashRopeOscActDamp * m_SplashRopeOscTimer);
+		float sinTime = Mathf.Sin (2 * Mathf.PI * m_SplashRopeOscTimer/c_SplashRopePeriod);
+		float actExp = Mathf.Exp (-m_SplashRopeOscActDamp * m_SplashRopeOscTimer);
 		float oldActAngle = m_SplashRopeOscActAngle;
 		// Swing amplitude is 10 degrees, decaying by exp(-0.4 t). After one 2.5 s period it is
 		// about 3.7 degrees.
-		m_SplashRopeOscActAngle = c_ActExp * 10.0f * c_SinTime;
+		m_SplashRopeOscActAngle = actExp * 10.0f * sinTime;
 		// +1 while the angle is falling and -1 while it is rising; SplashRopeOscAddForce reads
 		// this to pick the branch.
 		m_SplashRopeOscActDir = Mathf.Sign(oldActAngle - m_SplashRopeOscActAngle);

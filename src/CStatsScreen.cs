@@ -167,8 +167,8 @@ public class CStatsScreen : MonoBehaviour
         {
             // Floored percentage of the pack collected. For example, 7 of 30 items gives 23. A
             // lower value than the stored best is replaced by the best.
-            float progres  = Mathf.FloorToInt(100.0f * m_GameLogic.GetLevelItemsCollected() / CItemsDB.GetLevelPackItemsCount("SuddenDeath"));
-            float maxProgress = Mathf.Max(progres, CStatistics.GetBestProgress());
+            float progress  = Mathf.FloorToInt(100.0f * m_GameLogic.GetLevelItemsCollected() / CItemsDB.GetLevelPackItemsCount("SuddenDeath"));
+            float maxProgress = Mathf.Max(progress, CStatistics.GetBestProgress());
 
             m_RecordMesh.text          = CStatistics.GetBestRound(CGameSettings.GameMode).ToString();
             m_OverallProgressMesh.text = maxProgress + "%";
@@ -219,7 +219,7 @@ public class CStatsScreen : MonoBehaviour
         Ray ray          = m_GameLogic.camera.ScreenPointToRay(pos);
         GameObject hitObj = null;
 
-        if (m_TouchManager.Raycast(ray, out hitObj)) { };
+        m_TouchManager.Raycast(ray, out hitObj);
 
         return hitObj;
     }
@@ -227,17 +227,17 @@ public class CStatsScreen : MonoBehaviour
     public void TouchPhaseBegan(Vector3 pos)
     {
 
-        GameObject hittedObject = GetTouchedObject(pos);
+        GameObject touchedObject = GetTouchedObject(pos);
 
-        if (hittedObject != null)
+        if (touchedObject != null)
         {
             // Must match the object names in the scene exactly.
-            if (hittedObject.name == "hourglass_main")
+            if (touchedObject.name == "hourglass_main")
             {
                 m_Achievements.HourglassTap();
                 HourglassOscAddForce();
             }
-            if (hittedObject.name == "sign_main")
+            if (touchedObject.name == "sign_main")
             {
                 SignOscAddForce();
             }

@@ -174,7 +174,7 @@ public class CStoreScreen : MonoBehaviour
 	// Use this for initialization
 	void Awake()
 	{
-		m_GameLogic = GameObject.Find("Main Camera").GetComponent<CGameLogic>() as CGameLogic;
+		m_GameLogic = GameObject.Find("Main Camera").GetComponent<CGameLogic>();
 		m_CoinSpriteAnim = GameObject.Find ("Background/background_store/paralax_middle_layer/coinsNumber_coin").GetComponent<CSpriteAnim>();
 
 		SetPrices ();
@@ -351,7 +351,7 @@ public class CStoreScreen : MonoBehaviour
 				m_ParalaxFrontLayer.position = m_ParalaxFrontLayerStartPos + CInterpolations.InterpolateFactor(actPhase - 0.1f, 0.3f, 2) * (m_ParalaxFrontLayerFinalPos - m_ParalaxFrontLayerStartPos);
 			}
 
-			if(actPhase > c_StoreAcceptOscDamping)
+			if(actPhase > 0.2f)
 			{
 				if (m_MovedInShaker.enabled == false)
 				{
@@ -374,10 +374,7 @@ public class CStoreScreen : MonoBehaviour
 
 		GameObject touchedGameObject = null;
 
-		if (m_TouchManager.Raycast(ray, out touchedGameObject) == true)
-		{
-
-		}
+		m_TouchManager.Raycast(ray, out touchedGameObject);
 
 		return touchedGameObject;
 	}
@@ -859,7 +856,7 @@ public class CStoreScreen : MonoBehaviour
 		}
 		else
 		{			
-			StartCoroutine("CoinsCouter");
+			StartCoroutine("CoinsCounter");
 		}
 		
 		textMesh = m_RedBottlesCountText.GetComponent<tk2dTextMesh>();
@@ -875,9 +872,9 @@ public class CStoreScreen : MonoBehaviour
 		textMesh.Commit();
 	}
 
-	IEnumerator CoinsCouter()
+	IEnumerator CoinsCounter()
 	{
-		StopCoroutine("CoinsCouter");
+		StopCoroutine("CoinsCounter");
 
 		tk2dTextMesh textComponent = m_CoinsRemainingText.GetComponent<tk2dTextMesh>();
 
@@ -1158,30 +1155,30 @@ public class CStoreScreen : MonoBehaviour
 	{
 		if(CPlatform.products != null)
 		{					
-			tk2dTextMesh pricesText40 = m_Safe10RealPriceText.GetComponent<tk2dTextMesh>();
-			tk2dTextMesh pricesText300 = m_Safe20RealPriceText.GetComponent<tk2dTextMesh>();
-			tk2dTextMesh pricesText2000 = m_Safe30RealPriceText.GetComponent<tk2dTextMesh>();
-			tk2dTextMesh pricesText13000 = m_Safe40RealPriceText.GetComponent<tk2dTextMesh>();			
+			tk2dTextMesh safe10PriceText = m_Safe10RealPriceText.GetComponent<tk2dTextMesh>();
+			tk2dTextMesh safe20PriceText = m_Safe20RealPriceText.GetComponent<tk2dTextMesh>();
+			tk2dTextMesh safe30PriceText = m_Safe30RealPriceText.GetComponent<tk2dTextMesh>();
+			tk2dTextMesh safe40PriceText = m_Safe40RealPriceText.GetComponent<tk2dTextMesh>();			
 			
-			UpdateProduct(EProducts.COINS1, pricesText40);
-			UpdateProduct(EProducts.COINS2, pricesText300);
-			UpdateProduct(EProducts.COINS3, pricesText2000);
-			UpdateProduct(EProducts.COINS4, pricesText13000);	
+			UpdateProduct(EProducts.COINS1, safe10PriceText);
+			UpdateProduct(EProducts.COINS2, safe20PriceText);
+			UpdateProduct(EProducts.COINS3, safe30PriceText);
+			UpdateProduct(EProducts.COINS4, safe40PriceText);	
 			
-			int maxCount = Mathf.Max(new int[]{ pricesText40.text.Length, pricesText300.text.Length,
-				pricesText2000.text.Length, pricesText13000.text.Length});
+			int maxCount = Mathf.Max(new int[]{ safe10PriceText.text.Length, safe20PriceText.text.Length,
+				safe30PriceText.text.Length, safe40PriceText.text.Length});
 			
 			Vector3 scale = maxCount > 7 ? new Vector3(250, 250, 1) : new Vector3(333, 333, 1);
 			
-			pricesText40.scale = scale;
-			pricesText300.scale = scale;
-			pricesText2000.scale = scale;
-			pricesText13000.scale = scale;
+			safe10PriceText.scale = scale;
+			safe20PriceText.scale = scale;
+			safe30PriceText.scale = scale;
+			safe40PriceText.scale = scale;
 			
-			pricesText40.Commit();
-			pricesText300.Commit();
-			pricesText2000.Commit();
-			pricesText13000.Commit();
+			safe10PriceText.Commit();
+			safe20PriceText.Commit();
+			safe30PriceText.Commit();
+			safe40PriceText.Commit();
 		}
 	}
 

@@ -8,7 +8,7 @@ public class CYoursBubble : MonoBehaviour
     /// Offscreen offset: each smoke half slides between ±2480 and 0, e.g. phase 0.5 places the left
     /// one at 1240.
     /// </summary>
-    private const float m_SmokeX = 2480.0f;
+    private const float c_SmokeX = 2480.0f;
 
     public float m_SmokeAnimationLength = 0.3f;
     public float m_FadeAnimationLength = 0.2f;
@@ -51,11 +51,11 @@ public class CYoursBubble : MonoBehaviour
         do 
         {
             phase = Mathf.Clamp01(phase + Time.deltaTime / m_SmokeAnimationLength);
-            // Left smoke comes in from +m_SmokeX and right smoke from -m_SmokeX, meeting at 0.
-            m_SmokeLeft.transform.localPosition = new Vector3((1.0f - phase) * m_SmokeX,
+            // Left smoke comes in from +c_SmokeX and right smoke from -c_SmokeX, meeting at 0.
+            m_SmokeLeft.transform.localPosition = new Vector3((1.0f - phase) * c_SmokeX,
                 m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
 
-            m_SmokeRight.transform.localPosition = new Vector3(-(1.0f - phase) * m_SmokeX,
+            m_SmokeRight.transform.localPosition = new Vector3(-(1.0f - phase) * c_SmokeX,
                 m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
             yield return 0; 
         } while (phase < 1.0f);
@@ -75,10 +75,10 @@ public class CYoursBubble : MonoBehaviour
         do
         {
             phase = Mathf.Clamp01(phase + Time.deltaTime / m_SmokeAnimationLength);
-            m_SmokeLeft.transform.localPosition = new Vector3(phase * m_SmokeX,
+            m_SmokeLeft.transform.localPosition = new Vector3(phase * c_SmokeX,
                 m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
 
-            m_SmokeRight.transform.localPosition = new Vector3( -phase * m_SmokeX,
+            m_SmokeRight.transform.localPosition = new Vector3( -phase * c_SmokeX,
                 m_SmokeLeft.transform.position.y, m_SmokeLeft.transform.position.z);
             yield return 0; 
 

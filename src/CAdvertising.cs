@@ -26,12 +26,10 @@ public class CAdvertising : MonoBehaviour
 	/// </summary>
 	public CAdvertising()
 	{
-		Dictionary<EAdType, AdConfiguration> adConfigurations = new Dictionary<EAdType, AdConfiguration>();
+		m_AdConfigurations = new Dictionary<EAdType, AdConfiguration>();
 		
-		adConfigurations.Add(EAdType.Chartboost, new AdConfiguration());
-		adConfigurations.Add(EAdType.RewardedVideo, new AdRewardedVideoConfiguration());
-
-		m_AdConfigurations = adConfigurations;
+		m_AdConfigurations.Add(EAdType.Chartboost, new AdConfiguration());
+		m_AdConfigurations.Add(EAdType.RewardedVideo, new AdRewardedVideoConfiguration());
 	}
 
     private static readonly char[] ROW_SEPARATOR = new char[] { '\n' };

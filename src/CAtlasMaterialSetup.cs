@@ -32,8 +32,8 @@ public class CAtlasMaterialSetup : MonoBehaviour
 			Vector2 uvFix = sprite.uvs[0];
 			Vector2 uvRange = sprite.uvs[3] - sprite.uvs[0];
 
-			MeshFilter renderer = GetComponent<MeshFilter>();
-			Mesh mesh = renderer.mesh;
+			MeshFilter filter = GetComponent<MeshFilter>();
+			Mesh mesh = filter.mesh;
 			
 			Vector2[] uvs = mesh.uv;
 			for(int i = 0; i < uvs.Length; ++i)
@@ -44,7 +44,7 @@ public class CAtlasMaterialSetup : MonoBehaviour
 			}
 			mesh.uv = uvs;
 			
-			renderer.renderer.material = ReplaceMaterial;
+			filter.renderer.material = ReplaceMaterial;
 		}
 		else
 		{

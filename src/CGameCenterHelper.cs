@@ -96,10 +96,8 @@ public class CGameCenterHelper : MonoBehaviour
 
         if (players != null && players.Count > 0)
         {
-            string[] playerIds = new string[players.Count];
             for (int i = 0; i < players.Count; i++) {
                 string playerId = players[i].playerId;
-                playerIds[i] = playerId;
 
                 string profilePhotoPath = null;
                 m_CachedProfilePhotoPaths.TryGetValue(playerId, out profilePhotoPath);

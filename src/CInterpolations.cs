@@ -146,13 +146,13 @@ public static class CInterpolations
 		if (emitter)
 		{
 			// The enabled state is switched on only for the simulation and then restored.
-			bool hasEmitted = emitter.enabled;
+			bool wasEnabled = emitter.enabled;
 			emitter.enabled = true;
 			
 			for (int i = 0;i < iterations;i++)
 				emitter.Simulate(step);
 			
-			emitter.enabled = hasEmitted;
+			emitter.enabled = wasEnabled;
 		}
 	}
 }

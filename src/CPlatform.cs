@@ -50,11 +50,11 @@ public static class CPlatform
 		}
 		
 		string productIdentifier = GetProductIdentifier(product);
-		foreach (CProduct product2 in products)
+		foreach (CProduct listedProduct in products)
 		{
-			if (product2.ProductIdentifier == productIdentifier)
+			if (listedProduct.ProductIdentifier == productIdentifier)
 			{
-				return product2;
+				return listedProduct;
 			}
 		}
 		Debug.LogError("Storekit product \"" + productIdentifier + "\"not found!");
@@ -789,8 +789,7 @@ public static class CPlatform
 	
 	public static void CreateBanner()
 	{
-		TapjoyAdPosition banner = TapjoyAdPosition.BottomCenter;
-		TapjoyBinding.createBanner(banner);
+		TapjoyBinding.createBanner(TapjoyAdPosition.BottomCenter);
 	}
 	
 	public static void DestroyBanner()

@@ -868,7 +868,7 @@ public class CGameLogic : MonoBehaviour, IInput
 				float t = (Time.time - startTime) / time;
 				for (int i = 0; i < crashObjects.transform.childCount; i++)
 				{
-					Renderer rend = (crashObjects.transform.GetChild(i)).renderer;
+					Renderer rend = crashObjects.transform.GetChild(i).renderer;
 					Color clr = rend.material.color;
 					clr.a = 1.0f - t;
 					rend.material.color = clr;
@@ -880,7 +880,7 @@ public class CGameLogic : MonoBehaviour, IInput
 			crashObjects.SetActive(false);
 			for (int i = 0; i < crashObjects.transform.childCount; i++)
 			{
-				Renderer rend = (crashObjects.transform.GetChild(i)).renderer;
+				Renderer rend = crashObjects.transform.GetChild(i).renderer;
 				Color clr = rend.material.color;
 				clr.a = 1.0f;
 				rend.material.color = clr;
@@ -917,7 +917,7 @@ public class CGameLogic : MonoBehaviour, IInput
 				float t = (Time.time - startTime) / time;
 				for (int i = 0; i < crashObjects.transform.GetChildCount(); i++)
 				{
-					Renderer rend = (crashObjects.transform.GetChild(i)).renderer;
+					Renderer rend = crashObjects.transform.GetChild(i).renderer;
 					Color clr = rend.material.color;
 					clr.a = t;
 					rend.material.color = clr;
@@ -1080,7 +1080,7 @@ public class CGameLogic : MonoBehaviour, IInput
 				{
 					for (int i = 0; i < crashObjects.transform.childCount; i++)
 					{
-						Renderer renderer = (crashObjects.transform.GetChild(i)).renderer;
+						Renderer renderer = crashObjects.transform.GetChild(i).renderer;
 						renderer.material.color = new Color(1.0f, 1.0f, 1.0f, alpha);
 					}
 				}
@@ -1100,7 +1100,7 @@ public class CGameLogic : MonoBehaviour, IInput
 			crashObjects.SetActive(false);
 			for (int i = 0; i < crashObjects.transform.childCount; i++)
 			{
-				Renderer renderer = (crashObjects.transform.GetChild(i)).renderer;
+				Renderer renderer = crashObjects.transform.GetChild(i).renderer;
 				renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			}
 
